@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using Automate;
+using Automate.Preferences;
+using IxneLia.SharedCodeCS.Gateways;
+using IxneLia.SharedCodeCS.Model;
+using IxneLia.SharedCodeCS.Util;
+using IxneLia.SharedCodeCS.WordProcessor;
+using IxneLia.WordController;
+
+namespace Automate.Model
+{
+	/// <summary>
+	/// Only records the directory it is given and performs no purging.
+	/// </summary>
+	public class BatchPurger
+	{
+		private String directory=null;
+
+		public String Directory
+		{
+			get
+			{
+				return directory;
+			}
+		} 
+		public void start(String directory)
+		{
+			this.directory = directory;   
+		}
+	}
+}
