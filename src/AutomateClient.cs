@@ -62,14 +62,14 @@ namespace Automate
 
         // The state changes only when the busy count crosses zero. Other states are left
         // untouched, and repeated Changed events with the same count cause no transition.
-        if (IxneLiaApplication.State == IxneLiaApplication.ApplicationState.Idle && (Automate.AutomateClient.NumberInProgress > 0))
+        if (IxneLiaApplication.State == IxneLiaApplication.ApplicationState.IDLE && (Automate.AutomateClient.NumberInProgress > 0))
         {
-                IxneLiaApplication.State = IxneLiaApplication.ApplicationState.Busy;
+                IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
         }
         else
-            if ((IxneLiaApplication.State == IxneLiaApplication.ApplicationState.Busy) && (Automate.AutomateClient.NumberInProgress == 0))
+            if ((IxneLiaApplication.State == IxneLiaApplication.ApplicationState.BUSY) && (Automate.AutomateClient.NumberInProgress == 0))
             {
-                IxneLiaApplication.State = IxneLiaApplication.ApplicationState.Idle;
+                IxneLiaApplication.State = IxneLiaApplication.ApplicationState.IDLE;
             }
     }
     #endregion

@@ -19,27 +19,27 @@ namespace Automate
         public void StateMachine_BusyIdle() 
         {
             // Confirms that the App is at initial 'Idle' state
-            Assert.AreEqual(IxneLiaApplication.ApplicationState.Idle, IxneLiaApplication.State);
+            Assert.AreEqual(IxneLiaApplication.ApplicationState.IDLE, IxneLiaApplication.State);
 
             // Confirms state transition as a result of DJM having 1 DownloadJob in Progress.
             AutomateClient.DownloadJobManager.NumberInProgress += 1;       
             // Changing NumberInProgress raises the manager's Changed event, and DjmTlmChanged
             // moves the app to Busy at once.
-            Assert.AreEqual(IxneLiaApplication.ApplicationState.Busy, IxneLiaApplication.State);
+            Assert.AreEqual(IxneLiaApplication.ApplicationState.BUSY, IxneLiaApplication.State);
 
             //  Puts the state back into Idle [because NumberInProgress == 0]
             AutomateClient.DownloadJobManager.NumberInProgress -= 1;
             // Bringing the combined count back to zero is what returns the app to Idle.
-            Assert.AreEqual(IxneLiaApplication.ApplicationState.Idle, IxneLiaApplication.State);
+            Assert.AreEqual(IxneLiaApplication.ApplicationState.IDLE, IxneLiaApplication.State);
 
             // Confirms state transition as a result of TLM having 1 TaskList in Progress.
             AutomateClient.TaskListManager.NumberInProgress += 1;
             // The task list manager drives the same transitions as the download manager.
-            Assert.AreEqual(IxneLiaApplication.ApplicationState.Busy, IxneLiaApplication.State);
+            Assert.AreEqual(IxneLiaApplication.ApplicationState.BUSY, IxneLiaApplication.State);
              
             //  Puts the state back into Idle [because NumberInProgress == 0]
             AutomateClient.TaskListManager.NumberInProgress -= 1;      
-            Assert.AreEqual(IxneLiaApplication.ApplicationState.Idle, IxneLiaApplication.State);
+            Assert.AreEqual(IxneLiaApplication.ApplicationState.IDLE, IxneLiaApplication.State);
         }
     }
 #endregion

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using IxneLia.SharedCodeCS.Gateways;
-using IxneLia.SharedCodeCS.Model;
 using IxneLia.SharedCodeCS.Util;
 
 namespace Automate.Model

@@ -1,11 +1,7 @@
 using System;
 using System.IO;
 using Automate;
-using Automate.Preferences;
-using IxneLia.SharedCodeCS.Gateways;
-using IxneLia.SharedCodeCS.Model;
 using IxneLia.SharedCodeCS.Util;
-using IxneLia.SharedCodeCS.WordProcessor;
 using IxneLia.WordController;
 
 namespace Automate.Model

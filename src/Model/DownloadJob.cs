@@ -3,8 +3,6 @@ using System.Collections;
 using IxneLia.WordController;
 using IxneLia.SharedCode;
 using IxneLia.SharedCodeCS.Util;
-using IxneLia.SharedCode.PersistXmlFile;
-using IxneLia.SharedCode.GView;
 
 namespace Automate.Model
 {

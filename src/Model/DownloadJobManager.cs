@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
-using MDinTouch.SharedCode;
-using MDinTouch.SharedCodeCS.Util;
+using IxneLia.SharedCode;
+using IxneLia.SharedCodeCS.Util;
 using System.IO;
 
 namespace Automate.Model

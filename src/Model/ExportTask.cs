@@ -1,8 +1,8 @@
 using System;
 using System.IO;
 using System.Text;
-using MDinTouch.SharedCode;
-using MDinTouch.SharedCodeCS.Util;
+using IxneLia.SharedCode;
+using IxneLia.SharedCodeCS.Util;
 using System.Collections;
 
 namespace Automate.Model
@@ -107,7 +107,7 @@ namespace Automate.Model
 				templateFileName = templateFileName.Replace("[worktype]", ToFileNamePart(report.reportWorktype.name));
 				templateFileName = templateFileName.Replace("[transid]", ToFileNamePart(report.transId));
 				templateFileName = templateFileName.Replace("[orderid]", ToFileNamePart(report.order.id));
-				templateFileName = templateFileName.Replace("[jobid]", ToFileNamePart(report.voiceId));
+				templateFileName = templateFileName.Replace("[jobid]", ToFileNamePart(report.voice.voiceId));
 				templateFileName = templateFileName.Replace("[transaccount]", ToFileNamePart(report.transAccount));
 				templateFileName = templateFileName.Replace("[dict_physician_id]", ToFileNamePart(report.dictating.id));
 				if (templateFileName.IndexOf("[dateofservice]") != -1)
@@ -163,7 +163,7 @@ namespace Automate.Model
 				Directory.CreateDirectory(destinationDirectory);
 
 			string templateFileName = processTemplateFileName(batchEntry);
-			MDinTouchApplication.WordController.saveDocumentAs(fn, templateFileName, destinationDirectory, wordFormat, true);
+			IxneLiaApplication.WordController.saveDocumentAs(fn, templateFileName, destinationDirectory, wordFormat, true);
 		}
 
 		public override Hashtable getAttributes()

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using MDinTouch.SharedCodeCS.Util;
+using IxneLia.SharedCodeCS.Util;
 using System.Collections;
 
 namespace Automate.Model
@@ -35,9 +35,9 @@ namespace Automate.Model
 				throw new FileNotFoundException("document " + fn + " was not found.");
 
 			// Open, run the macro, then close. If the macro throws, closeDocument is never called.
-			MDinTouchApplication.WordController.openDocument(fn);
-			MDinTouchApplication.WordController.callApplicationMacro(macroName);
-			MDinTouchApplication.WordController.closeDocument(fn);
+			IxneLiaApplication.WordController.openDocument(fn);
+			IxneLiaApplication.WordController.callApplicationMacro(macroName);
+			IxneLiaApplication.WordController.closeDocument(fn);
 		}
 
 		public override Hashtable getAttributes()

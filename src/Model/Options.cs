@@ -1,5 +1,5 @@
 using System;
-using MDinTouch.SharedCode;
+using IxneLia.SharedCode;
 
 namespace Automate.Model
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
-using MDinTouch.SharedCodeCS.Util;
+using IxneLia.SharedCodeCS.Util;
 
 namespace Automate.Model
 {
@@ -64,7 +64,7 @@ namespace Automate.Model
 
 			// Only the document itself is printed here; the cover-sheet and summary settings are
 			// stored but not read by this method.
-			MDinTouchApplication.WordController.printDocument(fn, true, printerName);
+			IxneLiaApplication.WordController.printDocument(fn, true, printerName);
 		}
 
 		public override void setAttributes(Hashtable ht)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using MDinTouch.SharedCodeCS.Util;
+using IxneLia.SharedCodeCS.Util;
 
 namespace Automate.Model
 {

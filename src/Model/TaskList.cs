@@ -7,7 +7,6 @@ using IxneLia.WordController;
 using IxneLia.SharedCode;
 
 using Automate.Model;
-using Automate.Controller;
 
 using IxneLia.SharedCodeCS.Util;
 

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using IxneLia.SharedCode;
-using IxneLia.SharedCodeCS;
 
 namespace Automate.UI {
 	/// <summary>

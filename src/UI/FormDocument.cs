@@ -786,6 +786,7 @@ namespace Automate.UI
 			Automate.Model.BatchEntry entry = (Automate.Model.BatchEntry)sender;
 			
 			entry.StatusOfTask = "Starting Tasks...";
+			entry.TaskListSuccessfull = Automate.Model.BatchEntry.TaskListSuccessfullAnswer.Undetermined;
 			
 			// Rows are keyed by the report id as an int; Convert.ToInt32 throws if the id cannot
 			// be converted.
@@ -822,6 +823,9 @@ namespace Automate.UI
 		private void entry_Completed(object sender, BatchEntryEventArgs e)
 		{
 			Automate.Model.BatchEntry entry = (Automate.Model.BatchEntry)sender;
+			// runTaskList raises Completed after Failed too: a failed report stays failed.
+			if( entry.TaskListSuccessfull == Automate.Model.BatchEntry.TaskListSuccessfullAnswer.No )
+				return;
 
 			entry.StatusOfTask = "All Tasks Done.";
 			entry.TaskListSuccessfull = Automate.Model.BatchEntry.TaskListSuccessfullAnswer.Yes;

@@ -1648,7 +1648,7 @@ namespace Automate.UI
 				{
 					Xceed.SmartUI.Controls.CheckedListBox.CheckedListBoxItem item = new Xceed.SmartUI.Controls.CheckedListBox.CheckedListBoxItem();
 					item.Text = superworktype.ToString();
-					item.Key = superworktype.Worktype.telsarixGlobalId;
+					item.Key = superworktype.Worktype.mditGlobalId;
 					item.Tag = superworktype;
 
 					if (superworktype.Selected)
@@ -1742,7 +1742,7 @@ namespace Automate.UI
 					if (worktypeItem.Checked)
 					{
 						FormDownloadJobHelper.SuperWorktype superworktype = (FormDownloadJobHelper.SuperWorktype) worktypeItem.Tag;
-						jobToEdit.WorktypeFilter.Add(superworktype.Worktype.telsarixGlobalId);
+						jobToEdit.WorktypeFilter.Add(superworktype.Worktype.mditGlobalId);
 					}
 				}
 			}

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.IO;
 
-using Xceed.SmartUI;
-using Xceed.SmartUI.UIStyle;
 using Xceed.SmartUI.Controls.ToolBar;
 
 using IxneLia.SharedCode;
@@ -1928,7 +1926,7 @@ namespace Automate.UI
 			args.batch=e.batch;
 			args.closeWhenTasklistFinishes = job.StartedByScheduler;
 			currentHistoryEntry = CreateDownloadJobHistoryEntry(job, e.batch);
-			if(e.runAssociatedTaskList)
+			if(e.runAssociatedTaskList && job.TaskList != null)
 			{
 				args.downloadJobThatTriggeredTaskList = job;
 			}
@@ -2142,11 +2140,11 @@ namespace Automate.UI
 		{
 			DownloadJob job = downloadJobsList1.SelectedDownloadJob;
 			job.StartedByScheduler=false;
-			SubscribeToJobEvents(job);
 			selectedDownloadJob = job;
 
 			if(IxneLiaApplication.State == IxneLiaApplication.ApplicationState.IDLE)
 			{
+				SubscribeToJobEvents(job);
 				BeginRunDownloadJob(false);
 			}
 			else
@@ -2161,12 +2159,12 @@ namespace Automate.UI
 		private void mnuDownloadAndExecute_Click(object sender, EventArgs e)
 		{
 			DownloadJob job = downloadJobsList1.SelectedDownloadJob;
-			SubscribeToJobEvents(job);
 			job.StartedByScheduler=false;
 			selectedDownloadJob = job;
 
 			if(IxneLiaApplication.State == IxneLiaApplication.ApplicationState.IDLE)
 			{
+				SubscribeToJobEvents(job);
 				BeginRunDownloadJob(true);
 			}
 			else

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Automate.Model;
 using Xceed.Grid;
-using MDinTouch.SharedCode;
+using IxneLia.SharedCode;
 
 namespace Automate.UI
 {
@@ -358,12 +358,12 @@ namespace Automate.UI
 				if(batchEntry.Report != null)
 				{
 					ber.Row.Cells["ReportID"].Value = Convert.ToInt32(batchEntry.Report.id);					
-					ber.Row.Cells["Worktype"].Value = MDinTouch.SharedCodeCS.WebService.Util.getWorktypeIDorDesc(batchEntry.Report.reportWorktype);
+					ber.Row.Cells["Worktype"].Value = IxneLia.SharedCodeCS.WebService.Util.getWorktypeIDorDesc(batchEntry.Report.reportWorktype);
 					ber.Row.Cells["MRN"].Value = batchEntry.Report.patient.mrn;
-					ber.Row.Cells["Patient"].Value = MDinTouch.SharedCodeCS.WebService.Util.getPatientFullName(batchEntry.Report.patient);
+					ber.Row.Cells["Patient"].Value = IxneLia.SharedCodeCS.WebService.Util.getPatientFullName(batchEntry.Report.patient);
 					ber.Row.Cells["Account"].Value = batchEntry.Report.transAccount;					
-					ber.Row.Cells["Dictating"].Value = MDinTouch.SharedCodeCS.WebService.Util.getPhysicianFullName(batchEntry.Report.dictating);
-					ber.Row.Cells["MT"].Value = MDinTouch.SharedCodeCS.WebService.Util.getMTFullName(batchEntry.Report.transcriptionist);
+					ber.Row.Cells["Dictating"].Value = IxneLia.SharedCodeCS.WebService.Util.getPhysicianFullName(batchEntry.Report.dictating);
+					ber.Row.Cells["MT"].Value = IxneLia.SharedCodeCS.WebService.Util.getMTFullName(batchEntry.Report.transcriptionist);
 					
 					// Blank dates leave the cell empty. Any other text must parse as a date under
 					// the current culture, or Convert.ToDateTime throws.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Xceed.SmartUI.Controls.ToolBar;
 using Automate.Model;
 
 namespace Automate.UI

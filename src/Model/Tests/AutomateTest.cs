@@ -62,11 +62,10 @@ namespace Automate.Model.Tests
     [SetUp]
     public override void SetUp()
     {
-      // The flags are set after base.SetUp has already used them, so the first test still
-      // initializes without Word and TW. Later tests see the true values.
-      base.SetUp();
+      // The flags are set before base.SetUp so it can use them.
       initTW = true;
       initWord = true;
+      base.SetUp();
     }
   }
 }

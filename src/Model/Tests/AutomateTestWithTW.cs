@@ -6,10 +6,10 @@ namespace Automate.Model.Tests
 		[NUnit.Framework.SetUpAttribute]
 		public override void SetUp()
 		{
-			base.SetUp();
-			// These flags are set after base.SetUp runs, so base setup does not see them.
+			// These flags are set before base.SetUp so it can use them.
 			initTW = true;
 			initWord = false;
+			base.SetUp();
 		}
 	}
 }

@@ -158,7 +158,7 @@ namespace Automate.Model.Tests
         }
 
         [Test]
-        [ExpectedException(typeof(ICSharpCode.SharpZipLib.ZipException))]
+        [ExpectedException(typeof(ICSharpCode.SharpZipLib.Zip.ZipException))]
         public void OpenBatch_EmptyZip()
         {
             // An empty zip is reported through SharpZipLib's ZipException, not by a return value.
@@ -242,10 +242,10 @@ namespace Automate.Model.Tests
             string inputFilename = Path.Combine(TestDataDirectory, "Automate" + Path.DirectorySeparatorChar + "BatchWithBigXMLAndNoReports.rcf");
             File.Copy(inputFilename, filename);
             // sometimes files are copied with read-only, so remove that attribute here in order to delete the file afterwards
-            File.SetAttributes(inputFilename, FileAttributes.Normal);
+            File.SetAttributes(filename, FileAttributes.Normal);
             // A new Batch, so nothing loaded by the base fixture is carried into the large file.
             this.batch = new Batch();
-            batch.openBatch(inputFilename);
+            batch.openBatch(filename);
 
             // The log entry brackets the save so the time it takes on the large file shows up in
             // the log; the test has no asserts.

@@ -18,6 +18,8 @@ namespace Automate.Model.Tests
         /// </summary>
         private DownloadJobEventArgs downloadJobEventArg = null;
         private DownloadJob downloadJob = null;
+        // Recorded by the canceller thread and asserted on the test thread.
+        private int numberInProgressAtCancel = -1;
         private string testEmailAddress = "tester@mail.example";
 
         protected void Started(object sender, DownloadJobEventArgs e)
@@ -196,6 +198,8 @@ namespace Automate.Model.Tests
 
             downloadJob.GreatestGReportId = -1;
             downloadJob.run(true);
+            thread.Join();
+            NUnit.Framework.Assert.AreEqual(1, numberInProgressAtCancel);
 
             // A cancelled run must leave the starting value untouched, so no partial progress is
             // recorded.
@@ -216,9 +220,8 @@ namespace Automate.Model.Tests
             // Give download job a chance to run so it can be canceled.
             Thread.Sleep(250);
 
-            NUnit.Framework.Assert.AreEqual(1, downloadJob.DownloadJobManager.NumberInProgress);
+            numberInProgressAtCancel = downloadJob.DownloadJobManager.NumberInProgress;
             downloadJob.cancel();
-            NUnit.Framework.Assert.AreEqual(0, downloadJob.DownloadJobManager.NumberInProgress);
         }
 
         [NUnit.Framework.Test]

@@ -6,12 +6,9 @@ using NUnit.Framework;
 using IxneLia.SharedCodeCS.Util;
 using IxneLia.SharedCode;
 
-using IxneLia.WordController.Bookmarks;
 
 using Automate.Model;
 using IxneLia.WordController;
-using Xceed.Grid;
-using Xceed.SmartUI.Controls.Tree;
 
 namespace Automate.Model.Tests
 {
@@ -201,7 +198,7 @@ namespace Automate.Model.Tests
 							   +"."
 							   +batchEntry.Report.order.id
 							   +"."
-							   +batchEntry.Report.voiceId
+							   +batchEntry.Report.voice.voiceId
 							   +"."
 							   +batchEntry.Report.transAccount
 							   +"."

@@ -7,12 +7,9 @@ using NUnit.Framework;
 using IxneLia.SharedCodeCS.Util;
 using IxneLia.SharedCode;
 
-using IxneLia.WordController.Bookmarks;
 
 using Automate.Model;
 using IxneLia.WordController;
-using Xceed.Grid;
-using Xceed.SmartUI.Controls.Tree;
 
 namespace Automate.Model.Tests
 {

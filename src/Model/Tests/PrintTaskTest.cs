@@ -2,12 +2,9 @@ using NUnit.Framework;
 
 using IxneLia.SharedCodeCS.Util;
 
-using IxneLia.WordController.Bookmarks;
 
 using Automate.Model;
 using IxneLia.WordController;
-using Xceed.Grid;
-using Xceed.SmartUI.Controls.Tree;
 
 namespace Automate.Model.Tests
 {

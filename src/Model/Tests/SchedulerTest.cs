@@ -436,7 +436,7 @@ namespace Automate.Model.Tests
 
             // This is a global application state; it is set before Start so that even the first
             // check sees Busy.
-            IxneLia.SharedCodeCS.Util.IxneLiaApplication.State = IxneLia.SharedCodeCS.Util.IxneLiaApplication.ApplicationState.Busy;
+            IxneLia.SharedCodeCS.Util.IxneLiaApplication.State = IxneLia.SharedCodeCS.Util.IxneLiaApplication.ApplicationState.BUSY;
             scheduler.Start();
 
             int i = 0;

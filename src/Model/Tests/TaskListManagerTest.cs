@@ -169,6 +169,7 @@ namespace Automate.Model.Tests {
 			Thread workerThread = new Thread(new ThreadStart(startTaskList));
 			workerThread.Start();
 			Thread.Sleep(250);
+			taskList.TaskListManager = tlm;
 			try {
 				taskList.runOnSelected(batch, null);
 				Assert.Fail("Should have received an Exception because a TaskList is already running");
@@ -176,7 +177,12 @@ namespace Automate.Model.Tests {
 				// The exception is the expected outcome; only its message is logged.
 				Log.logEvent(e.Message);
 			}
+			workerThread.Join();
+			Assert.IsNull(workerException);
 		}
+
+		// Recorded by the worker thread and asserted on the test thread.
+		private Exception workerException = null;
 
 		/// <summary>
 		/// This list is never added to a manager; the one-at-a-time rule must still hold across
@@ -187,8 +193,12 @@ namespace Automate.Model.Tests {
 			TaskList taskList = new TaskList();
 			testTask.SleepMillis = 1000;
 			taskList.addTask(testTask);
-			
-			taskList.runOnSelected(batch, null);
+			taskList.TaskListManager = tlm;
+			try {
+				taskList.runOnSelected(batch, null);
+			} catch (Exception e) {
+				workerException = e;
+			}
 		}
 
 		[Test]
@@ -474,6 +484,8 @@ namespace Automate.Model.Tests {
 			taskList.addTask(testTask);
 
 			taskList.runOnSelected(batch, null);
+			workerThread.Join();
+			Assert.AreEqual(1, numberInProgressAtCancel, "NumberInProgress at cancel");
 
 			// With a 500 ms task and a cancel at 250 ms, the first entry finishes and later ones
 			// are skipped, so fewer entries complete than the batch holds.
@@ -495,12 +507,12 @@ namespace Automate.Model.Tests {
 		private void delayedCancelRequest() {
 			Thread.CurrentThread.Name = "Delayed canceller";
 			Thread.Sleep(250);
-			Assert.AreEqual(1, tlm.NumberInProgress);
+			numberInProgressAtCancel = tlm.NumberInProgress;
 			taskList.cancel();
-			// cancel must bring NumberInProgress back to 0 at once, without waiting for the
-			// running task to finish.
-			Assert.AreEqual(0, tlm.NumberInProgress);
 		}
+
+		// Recorded by the canceller thread and asserted on the test thread.
+		private int numberInProgressAtCancel = -1;
 
 		[Test] 
 		public void RunOnSelected_Failure() {

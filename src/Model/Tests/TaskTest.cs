@@ -6,13 +6,10 @@ using NUnit.Framework;
 using IxneLia.SharedCode;
 using IxneLia.SharedCodeCS.Util;
 
-using IxneLia.WordController.Bookmarks;
 
 using Automate.Model;
 using IxneLia.WordController;
 
-using Xceed.Grid;
-using Xceed.SmartUI.Controls.Tree;
 
 namespace Automate.Model.Tests
 {

@@ -167,7 +167,7 @@ namespace Automate.UI.Components
 				dr.Cells["FirstName"].Value = superPhys.Physician.firstName;		
 				dr.Cells["FaxNumber"].Value = superPhys.Physician.faxNumber;
 				// Join the accounts into an "x, y, z" string
-				dr.Cells["Accounts"].Value = MDinTouch.SharedCode.CollectionUtil.StringArrayListToString(superPhys.TransAccounts);
+				dr.Cells["Accounts"].Value = IxneLia.SharedCode.CollectionUtil.StringArrayListToString(superPhys.TransAccounts);
 		
 				// AddNew leaves the row in edit mode, and EndEdit commits it.
 				dr.EndEdit();

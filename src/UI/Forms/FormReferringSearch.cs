@@ -365,6 +365,7 @@ namespace Automate.UI.Forms
 		#region UI Methods
 		private void CancelSearch()
 		{
+			IxneLiaApplication.TransWrapper.cancelRequest();
 		}
 
 		/// <summary>
