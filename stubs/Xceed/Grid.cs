@@ -206,7 +206,7 @@ namespace Xceed.Grid
       }
     }
 
-    public class ColumnList : IEnumerable
+    public class ColumnList
     {
       readonly GridControl grid;
       internal readonly List<Column> list = new List<Column>();
@@ -224,7 +224,6 @@ namespace Xceed.Grid
         grid.Ui(() =>
         {
           column.view = typeof(Image).IsAssignableFrom(column.DataType) ? new DataGridViewImageColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
-          column.view.DefaultCellStyle.NullValue = null;
           column.view.SortMode = DataGridViewColumnSortMode.Programmatic;
           grid.view.Columns.Add(column.view);
           column.Apply();
@@ -234,11 +233,6 @@ namespace Xceed.Grid
       public Column this[string fieldName]
       {
         get { return list.Find(c => c.FieldName == fieldName); }
-      }
-
-      public IEnumerator GetEnumerator()
-      {
-        return list.GetEnumerator();
       }
     }
 

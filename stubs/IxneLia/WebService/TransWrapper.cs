@@ -139,9 +139,6 @@ namespace IxneLia.SharedCodeCS.WebService
         while (activeCalls > 0)
           Monitor.Wait(sync);
       }
-      // The callers handle the cancellation on their own threads: a short pause lets them finish
-      // that before this returns, as the server's answer to the abort did.
-      Thread.Sleep(100);
     }
 
     /// <summary>Runs a request that takes the given time, in milliseconds.</summary>
