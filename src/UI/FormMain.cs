@@ -1583,6 +1583,8 @@ namespace Automate.UI
 			}
 
 			this.formState = FormMainState.Closed;
+			// Mono ignores Close on a disabled form.
+			this.Enabled = true;
 			this.Close();
 		}
 

@@ -41,7 +41,7 @@ namespace IxneLia.SharedCodeCS.UpdateAgentLib
       bool available = UpdateAgentUtil.IsUpdateAvailable(appVersion);
       string message = productName + " " + appVersion + " is installed.\n";
       if (latest == null)
-        message += "No update information is available from " + clusterUrl + ".";
+        message += "No newer version is available from " + clusterUrl + ": " + productName + " is up to date.";
       else if (available)
         message += "Version " + latest + " is available. Choose Update to close " + productName + " and install it.";
       else

@@ -89,12 +89,13 @@ namespace IxneLia.SharedCodeCS.Util
       }
     }
 
-    /// <summary>The program's arguments, without the program itself.</summary>
+    /// <summary>The program's arguments, without the program itself; none in test mode, where the
+    /// process is the test runner's.</summary>
     public static string[] CommandLineArguments
     {
       get
       {
-        string[] all = Environment.GetCommandLineArgs();
+        string[] all = TestMode ? new string[1] : Environment.GetCommandLineArgs();
         string[] arguments = new string[Math.Max(all.Length - 1, 0)];
         Array.Copy(all, 1, arguments, 0, arguments.Length);
         return arguments;
@@ -157,6 +158,8 @@ namespace IxneLia.SharedCodeCS.Util
     public virtual void Destroy()
     {
       Log.logEvent("Stopping " + getAppTitle());
+      // The run's listeners end with it; a later InitializeApplication starts without them.
+      Changed = null;
     }
   }
 }

@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using Automate.Model;
+using Automate.Model.Tests;
+using Automate.UI;
+using IxneLia.SharedCodeCS.Util;
+
+namespace Automate.Tests
+{
+  /// <summary>
+  /// The jobs of the main window and its batch windows, on the sample report store.
+  /// </summary>
+  [TestFixture]
+  public class FormMainTest : AutomateTestWithTW
+  {
+    private FormMain form = null;
+
+    [SetUp]
+    public override void SetUp()
+    {
+      base.SetUp();
+      form = new FormMain();
+      form.Show();
+    }
+
+    [TearDown]
+    public override void TearDown()
+    {
+      AutomateClient.Scheduler.Stop(false);
+      IxneLiaApplication.UpdateAgent.Stop();
+      form.Dispose();
+      base.TearDown();
+    }
+
+    [Test]
+    public void OpenBatchAndRunTaskList_FailedReportsStayFailed()
+    {
+      // The run saves the batch, so it works on a copy.
+      string copy = Path.Combine(tempRoot, "FormMainTest.rcf");
+      Directory.CreateDirectory(tempRoot);
+      File.Copy(batch.Filename, copy, true);
+      TaskList taskList = new TaskList();
+      taskList.Name = "Fails";
+      taskList.addTask(new FailTask());
+      AutomateClient.TaskListManager.addTaskList(taskList);
+
+      ProgramJobs.Invoke(form, "OpenFile", copy);
+      FormDocument document = (FormDocument)form.MdiChildren[0];
+      ProgramJobs.PumpUntil(() => false, 1);
+      document.SelectTaskList(taskList, true, null);
+      Batch opened = document.Batch;
+      ProgramJobs.PumpUntil(() => taskList.BatchEntriesFailed == opened.BatchEntries.Count
+        && taskList.State == TaskList.States.Idle && AutomateClient.TaskListManager.NumberInProgress == 0, 30);
+
+      batch.openBatch(copy);
+      foreach (BatchEntry entry in batch.BatchEntries)
+        Assert.AreEqual(BatchEntry.TaskListSuccessfullAnswer.No, entry.TaskListSuccessfull);
+    }
+
+    private DownloadJob NewJob(string name)
+    {
+      DownloadJob job = new DownloadJob();
+      job.Name = name;
+      job.ReportStatusFilter.Add("signed");
+      job.ReportStatusFilter.Add("unsigned");
+      job.ReportStatusFilter.Add("incomplete");
+      job.DateToBeginDownload = new DateTime(2005, 1, 1);
+      AutomateClient.DownloadJobManager.addDownloadJob(job);
+      return job;
+    }
+
+    [Test]
+    public void DownloadNowAndRunTaskList_JobWithoutTaskList_WritesHistoryAndBatch()
+    {
+      DownloadJob job = NewJob("No task list");
+      job.WorktypeFilter.Add("2");
+      int historyBefore = AutomateClient.DownloadJobHistoryManager.Count;
+
+      DownloadJobsList list = (DownloadJobsList)ProgramJobs.Field(form, "downloadJobsList1");
+      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)ProgramJobs.Field(list, "gridDownloadJobs");
+      grid.SelectedRows.Clear();
+      grid.SelectedRows.Add((Xceed.Grid.CellRow)list.GetDownloadJobRow(job.Name).Row);
+      ProgramJobs.Invoke(form, "mnuDownloadAndExecute_Click", null, EventArgs.Empty);
+      ProgramJobs.PumpUntil(() => AutomateClient.DownloadJobHistoryManager.Count > historyBefore
+        && form.MdiChildren.Length > 0, 30);
+
+      // The store holds two reports of worktype 2 ("Discharge Summary").
+      Assert.AreEqual(historyBefore + 1, AutomateClient.DownloadJobHistoryManager.Count);
+      FormDocument document = (FormDocument)form.MdiChildren[0];
+      Assert.AreEqual(2, document.Batch.BatchEntries.Count);
+      foreach (BatchEntry entry in document.Batch.BatchEntries)
+        Assert.AreEqual("Discharge Summary", entry.Report.reportWorktype.name);
+      Assert.IsTrue(File.Exists(document.Batch.Filename));
+
+      // A second run fetches only reports newer than the last one downloaded.
+      job.run(false);
+      Assert.Greater(job.GreatestGReportId, 0);
+      Batch second = new Batch();
+      second.openBatch(LatestBatchFile());
+      Assert.AreEqual(0, second.BatchEntries.Count);
+    }
+
+    private static string LatestBatchFile()
+    {
+      string latest = null;
+      foreach (string file in Directory.GetFiles(AutomateClient.DownloadJobManager.BatchDirectory, "*.rcf"))
+        if (latest == null || File.GetLastWriteTime(file) >= File.GetLastWriteTime(latest))
+          latest = file;
+      return latest;
+    }
+  }
+
+  /// <summary>
+  /// Test helper: drives the program's forms the way their event handlers are reached.
+  /// </summary>
+  internal static class ProgramJobs
+  {
+    /// <summary>Processes window messages until the condition holds, for the given seconds at the most.</summary>
+    public static void PumpUntil(Func<bool> condition, int seconds)
+    {
+      DateTime end = DateTime.Now.AddSeconds(seconds);
+      while (!condition() && DateTime.Now < end)
+      {
+        Application.DoEvents();
+        System.Threading.Thread.Sleep(20);
+      }
+      Application.DoEvents();
+    }
+
+    public static object Field(object target, string name)
+    {
+      return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    public static void Invoke(object target, string method, params object[] arguments)
+    {
+      target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
+    }
+  }
+}
