@@ -103,6 +103,27 @@ namespace Automate.Tests
       Assert.AreEqual(0, second.BatchEntries.Count);
     }
 
+    [Test]
+    public void ReferringSearch_SearchButtonCancelsTheRunningSearch()
+    {
+      IxneLiaApplication.TransWrapper.Authenticate(AutomateClient.Username, AutomateClient.Password, "");
+      Automate.UI.Forms.FormReferringSearch search = new Automate.UI.Forms.FormReferringSearch();
+      search.SearchAccounts = new System.Collections.ArrayList(new string[] { "aamt", "demo" });
+      search.JobHelper = new Automate.UI.Forms.FormDownloadJobHelper();
+      bool cancelled = false;
+      search.SearchCanceled += delegate { cancelled = true; };
+      search.Show();
+
+      // The Search button reads Cancel while a search runs.
+      ProgramJobs.Invoke(search, "cmdSearch_Click", null, EventArgs.Empty);
+      ProgramJobs.PumpUntil(() => IxneLiaApplication.TransWrapper.StateOfRequest == IxneLia.SharedCodeCS.WebService.TransWrapper.RequestState.Active, 5);
+      ProgramJobs.Invoke(search, "cmdSearch_Click", null, EventArgs.Empty);
+      ProgramJobs.PumpUntil(() => cancelled, 5);
+      search.Dispose();
+
+      Assert.IsTrue(cancelled);
+    }
+
     private static string LatestBatchFile()
     {
       string latest = null;
