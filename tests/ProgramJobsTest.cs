@@ -29,8 +29,11 @@ namespace Automate.Tests
     [TearDown]
     public override void TearDown()
     {
+      // As File > Exit does: the scheduler's Stopped event reaches the form before it goes.
       AutomateClient.Scheduler.Stop(false);
       IxneLiaApplication.UpdateAgent.Stop();
+      ProgramJobs.PumpUntil(() => AutomateClient.Scheduler.State == States.Stopped, 5);
+      ProgramJobs.PumpUntil(() => false, 1);
       form.Dispose();
       base.TearDown();
     }
