@@ -269,7 +269,6 @@ namespace Automate.UI
 				{
 					comboPrinterNames.SelectedIndex = 0;
 				}
-				comboPrinterNames.SelectedItem = Task.PrinterName;
 				checkBoxCoverSheet.Checked = Task.PrintCoverSheet;
 				checkBoxSummary.Checked = Task.PrintSummary;
 
