@@ -138,6 +138,67 @@ namespace Automate.Tests
   }
 
   /// <summary>
+  /// Tools > Configure Download Jobs and Tools > Manage Task Lists.
+  /// </summary>
+  [TestFixture]
+  public class ManagerDialogsTest : AutomateTestWithTW
+  {
+    [Test]
+    public void ConfigureDownloadJobs_New_AddsAndSavesTheJob()
+    {
+      FormJobManager manager = new FormJobManager();
+      manager.Show();
+      ProgramJobs.WhenShown(f => f is FormDownloadJob, f =>
+      {
+        ((TextBox)ProgramJobs.Field(f, "txtJobName")).Text = "Nightly";
+        ProgramJobs.Invoke(f, "cmdOK_Click", null, EventArgs.Empty);
+      });
+      ProgramJobs.Invoke(manager, "cmdNew_Click", null, EventArgs.Empty);
+      manager.Dispose();
+
+      Assert.IsNotNull(AutomateClient.DownloadJobManager.getDownloadJob("Nightly"));
+      StringAssert.Contains("Nightly", File.ReadAllText(AutomateClient.DownloadJobManager.PersistenceFilename));
+    }
+
+    [Test]
+    public void ManageTaskLists_EditAndDelete()
+    {
+      // Starts from no task lists, whatever TaskLists.ini an earlier run left.
+      foreach (TaskList existing in new System.Collections.ArrayList(AutomateClient.TaskListManager.TaskLists))
+        AutomateClient.TaskListManager.removeTaskList(existing);
+      TaskList taskList = new TaskList();
+      taskList.Name = "Daily";
+      taskList.addTask(new MacroTask());
+      AutomateClient.TaskListManager.addTaskList(taskList);
+      DownloadJob job = new DownloadJob();
+      job.Name = "Uses Daily";
+      job.TaskList = taskList;
+      AutomateClient.DownloadJobManager.addDownloadJob(job);
+      FormTaskListManager manager = new FormTaskListManager();
+      manager.Show();
+      TaskListListing listing = (TaskListListing)ProgramJobs.Field(manager, "taskListListing1");
+      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)ProgramJobs.Field(listing, "gridTaskLists");
+
+      // OK on the list as it is: the managed list would refuse its own name as taken.
+      grid.SelectedRows.Clear();
+      grid.SelectedRows.Add((Xceed.Grid.CellRow)listing.GetTaskListRow("Daily").Row);
+      ProgramJobs.WhenShown(f => f is FormTaskList, f => ProgramJobs.Invoke(f, "cmdOK_Click", null, EventArgs.Empty));
+      ProgramJobs.Invoke(manager, "cmdEdit_Click", null, EventArgs.Empty);
+      TaskList edited = AutomateClient.TaskListManager.getTaskList("Daily");
+      Assert.AreNotSame(taskList, edited);
+      Assert.AreSame(edited, job.TaskList);
+
+      // A list that a download job uses is not deleted, whatever the user answers.
+      grid.SelectedRows.Clear();
+      grid.SelectedRows.Add((Xceed.Grid.CellRow)listing.GetTaskListRow("Daily").Row);
+      ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+      ProgramJobs.Invoke(manager, "cmdDelete_Click", null, EventArgs.Empty);
+      manager.Dispose();
+      Assert.AreSame(edited, AutomateClient.TaskListManager.getTaskList("Daily"));
+    }
+  }
+
+  /// <summary>
   /// Test helper: drives the program's forms the way their event handlers are reached.
   /// </summary>
   internal static class ProgramJobs
@@ -152,6 +213,27 @@ namespace Automate.Tests
         System.Threading.Thread.Sleep(20);
       }
       Application.DoEvents();
+    }
+
+    /// <summary>Runs act on the first open form that matches, once it shows, from inside the
+    /// modal loop of the dialog that the next call opens.</summary>
+    public static void WhenShown(Func<Form, bool> match, Action<Form> act)
+    {
+      Timer timer = new Timer();
+      timer.Interval = 100;
+      timer.Tick += delegate
+      {
+        foreach (Form form in Application.OpenForms)
+        {
+          if (match(form) && form.Visible)
+          {
+            timer.Dispose();
+            act(form);
+            return;
+          }
+        }
+      };
+      timer.Start();
     }
 
     public static object Field(object target, string name)
