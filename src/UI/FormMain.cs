@@ -1886,6 +1886,7 @@ namespace Automate.UI
 				document.MdiParent = this;
 				document.Batch=e.batch;
 				document.ShowProgressPanel=false;
+				document.Text = "";
 
 				if(selectedDownloadJob != null)
 				{
