@@ -107,6 +107,27 @@ namespace Automate.Tests
     }
 
     [Test]
+    public void DownloadNow_RefusedWhileBusy_LeavesTheNextRunSingle()
+    {
+      DownloadJob job = NewJob("Refused once");
+      DownloadJobsList list = (DownloadJobsList)ProgramJobs.Field(form, "downloadJobsList1");
+      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)ProgramJobs.Field(list, "gridDownloadJobs");
+      grid.SelectedRows.Clear();
+      grid.SelectedRows.Add((Xceed.Grid.CellRow)list.GetDownloadJobRow(job.Name).Row);
+      IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
+      ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
+      ProgramJobs.Invoke(form, "mnuDownloadNow_Click", null, EventArgs.Empty);
+      IxneLiaApplication.State = IxneLiaApplication.ApplicationState.IDLE;
+      int historyBefore = AutomateClient.DownloadJobHistoryManager.Count;
+
+      ProgramJobs.Invoke(form, "mnuDownloadNow_Click", null, EventArgs.Empty);
+      ProgramJobs.PumpUntil(() => form.MdiChildren.Length > 1, 5);
+
+      Assert.AreEqual(1, form.MdiChildren.Length);
+      Assert.AreEqual(historyBefore + 1, AutomateClient.DownloadJobHistoryManager.Count);
+    }
+
+    [Test]
     public void ReferringSearch_SearchButtonCancelsTheRunningSearch()
     {
       IxneLiaApplication.TransWrapper.Authenticate(AutomateClient.Username, AutomateClient.Password, "");
