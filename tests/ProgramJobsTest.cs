@@ -82,10 +82,7 @@ namespace Automate.Tests
       job.WorktypeFilter.Add("2");
       int historyBefore = AutomateClient.DownloadJobHistoryManager.Count;
 
-      DownloadJobsList list = (DownloadJobsList)ProgramJobs.Field(form, "downloadJobsList1");
-      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)ProgramJobs.Field(list, "gridDownloadJobs");
-      grid.SelectedRows.Clear();
-      grid.SelectedRows.Add((Xceed.Grid.CellRow)list.GetDownloadJobRow(job.Name).Row);
+      SelectJob(job);
       ProgramJobs.Invoke(form, "mnuDownloadAndExecute_Click", null, EventArgs.Empty);
       ProgramJobs.PumpUntil(() => AutomateClient.DownloadJobHistoryManager.Count > historyBefore
         && form.MdiChildren.Length > 0, 30);
@@ -110,10 +107,7 @@ namespace Automate.Tests
     public void DownloadNow_RefusedWhileBusy_LeavesTheNextRunSingle()
     {
       DownloadJob job = NewJob("Refused once");
-      DownloadJobsList list = (DownloadJobsList)ProgramJobs.Field(form, "downloadJobsList1");
-      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)ProgramJobs.Field(list, "gridDownloadJobs");
-      grid.SelectedRows.Clear();
-      grid.SelectedRows.Add((Xceed.Grid.CellRow)list.GetDownloadJobRow(job.Name).Row);
+      SelectJob(job);
       IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
       ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
       ProgramJobs.Invoke(form, "mnuDownloadNow_Click", null, EventArgs.Empty);
@@ -146,6 +140,13 @@ namespace Automate.Tests
       search.Dispose();
 
       Assert.IsTrue(cancelled);
+    }
+
+    /// <summary>Selects the job's row in the main window's job list, as a click does.</summary>
+    private void SelectJob(DownloadJob job)
+    {
+      DownloadJobsList list = (DownloadJobsList)ProgramJobs.Field(form, "downloadJobsList1");
+      ProgramJobs.SelectRow(list, "gridDownloadJobs", list.GetDownloadJobRow(job.Name).Row);
     }
 
     private static string LatestBatchFile()
@@ -198,11 +199,9 @@ namespace Automate.Tests
       FormTaskListManager manager = new FormTaskListManager();
       manager.Show();
       TaskListListing listing = (TaskListListing)ProgramJobs.Field(manager, "taskListListing1");
-      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)ProgramJobs.Field(listing, "gridTaskLists");
 
       // OK on the list as it is: the managed list would refuse its own name as taken.
-      grid.SelectedRows.Clear();
-      grid.SelectedRows.Add((Xceed.Grid.CellRow)listing.GetTaskListRow("Daily").Row);
+      ProgramJobs.SelectRow(listing, "gridTaskLists", listing.GetTaskListRow("Daily").Row);
       ProgramJobs.WhenShown(f => f is FormTaskList, f => ProgramJobs.Invoke(f, "cmdOK_Click", null, EventArgs.Empty));
       ProgramJobs.Invoke(manager, "cmdEdit_Click", null, EventArgs.Empty);
       TaskList edited = AutomateClient.TaskListManager.getTaskList("Daily");
@@ -210,8 +209,7 @@ namespace Automate.Tests
       Assert.AreSame(edited, job.TaskList);
 
       // A list that a download job uses is not deleted, whatever the user answers.
-      grid.SelectedRows.Clear();
-      grid.SelectedRows.Add((Xceed.Grid.CellRow)listing.GetTaskListRow("Daily").Row);
+      ProgramJobs.SelectRow(listing, "gridTaskLists", listing.GetTaskListRow("Daily").Row);
       ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
       ProgramJobs.Invoke(manager, "cmdDelete_Click", null, EventArgs.Empty);
       manager.Dispose();
@@ -255,6 +253,14 @@ namespace Automate.Tests
         }
       };
       timer.Start();
+    }
+
+    /// <summary>Makes row the only selected row of the list control's grid.</summary>
+    public static void SelectRow(object listControl, string gridField, Xceed.Grid.DataRow row)
+    {
+      Xceed.Grid.GridControl grid = (Xceed.Grid.GridControl)Field(listControl, gridField);
+      grid.SelectedRows.Clear();
+      grid.SelectedRows.Add((Xceed.Grid.CellRow)row);
     }
 
     public static object Field(object target, string name)

@@ -3,11 +3,11 @@
 // Documents/<account>-<reportid>.doc, one document per report.
 using System;
 using System.Collections;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
 using ICSharpCode.SharpZipLib.Zip;
+using IxneLia.SharedCodeCS.Util;
 
 namespace IxneLia.SharedCodeCS.WebService
 {
@@ -113,7 +113,7 @@ namespace IxneLia.SharedCodeCS.WebService
       long startAt = string.IsNullOrEmpty(c.searchStartAtReportId) ? -1 : Convert.ToInt64(c.searchStartAtReportId);
       DateTime since = DateTime.MinValue;
       if (startAt < 0 && c.searchReport != null && !string.IsNullOrEmpty(c.searchReport.searchBeginLastModifiedDate))
-        since = ParseDate(c.searchReport.searchBeginLastModifiedDate);
+        since = DateUtil.ParseOracleDate(c.searchReport.searchBeginLastModifiedDate);
 
       SortedList found = new SortedList();
       foreach (XmlElement r in doc.SelectNodes("/store/report"))
@@ -122,7 +122,7 @@ namespace IxneLia.SharedCodeCS.WebService
         if (Array.IndexOf(accounts, r.GetAttribute("account")) >= 0 && statuses.Contains(r.GetAttribute("status"))
             && Wanted(worktypes, r.GetAttribute("worktype")) && Wanted(dictatings, r.GetAttribute("dictating"))
             && Wanted(referrings, r.GetAttribute("referring"))
-            && (startAt >= 0 ? globalId > startAt : ParseDate(r.GetAttribute("modified")) >= since))
+            && (startAt >= 0 ? globalId > startAt : DateUtil.ParseOracleDate(r.GetAttribute("modified")) >= since))
         {
           found.Add(globalId, ToReport(r));
         }
@@ -213,12 +213,6 @@ namespace IxneLia.SharedCodeCS.WebService
     private static string[] List(string commaList)
     {
       return commaList.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-    }
-
-    /// <summary>Store dates are "yyyy-MM-dd HH:mm:ss", search dates those of DateUtil ("yyyy-MM-dd").</summary>
-    private static DateTime ParseDate(string date)
-    {
-      return DateTime.Parse(date, CultureInfo.InvariantCulture);
     }
 
     private static Physician ToPhysician(XmlElement p, string account)

@@ -39,8 +39,8 @@ namespace IxneLia.WordController
     /// <summary>The first printer of the Printers setting, or "" when there is none.</summary>
     public string getActivePrinter()
     {
-      string[] printers = StubSettings.GetList("Printers");
-      return printers.Length > 0 ? printers[0] : "";
+      ArrayList printers = WindowsUtil.getPrinterNames();
+      return printers.Count > 0 ? (string)printers[0] : "";
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ namespace IxneLia.WordController
     {
       if (printerName == "")
         printerName = getActivePrinter();
-      if (printerName == "" || Array.IndexOf(StubSettings.GetList("Printers"), printerName) < 0)
+      if (printerName == "" || !WindowsUtil.getPrinterNames().Contains(printerName))
         throw new COMException("There is no printer named '" + printerName + "'.");
 
       string spool = Path.Combine(StubSettings.GetPath("PrintSpool", "Spool"), printerName);
