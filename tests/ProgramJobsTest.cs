@@ -14,7 +14,7 @@ namespace Automate.Tests
   /// The jobs of the main window and its batch windows, on the sample report store.
   /// </summary>
   [TestFixture]
-  public class FormMainTest : AutomateTestWithTW
+  public class FormMainTest : AutomateTestWithWordAndTW
   {
     private FormMain form = null;
 
@@ -61,6 +61,37 @@ namespace Automate.Tests
       batch.openBatch(copy);
       foreach (BatchEntry entry in batch.BatchEntries)
         Assert.AreEqual(BatchEntry.TaskListSuccessfullAnswer.No, entry.TaskListSuccessfull);
+    }
+
+    [Test]
+    public void CloseOneBatchWindow_TaskListRunInTheOtherCompletes()
+    {
+      Directory.CreateDirectory(tempRoot);
+      string closed = Path.Combine(tempRoot, "Closed.rcf"), open = Path.Combine(tempRoot, "Open.rcf");
+      File.Copy(batch.Filename, closed, true);
+      File.Copy(batch.Filename, open, true);
+      Automate.Model.ExportTask export = new Automate.Model.ExportTask();
+      export.DestinationDirectory = Path.Combine(tempRoot, "Exports");
+      TaskList taskList = new TaskList();
+      taskList.Name = "Export";
+      taskList.addTask(export);
+      AutomateClient.TaskListManager.addTaskList(taskList);
+
+      ProgramJobs.Invoke(form, "OpenFile", closed);
+      ProgramJobs.Invoke(form, "OpenFile", open);
+      ProgramJobs.PumpUntil(() => false, 1);
+      foreach (FormDocument window in form.MdiChildren)
+        if (window.Batch.Filename == closed)
+          window.Close();
+      ProgramJobs.PumpUntil(() => form.MdiChildren.Length == 1, 5);
+      FormDocument document = (FormDocument)form.MdiChildren[0];
+      document.SelectTaskList(taskList, true, null);
+      ProgramJobs.PumpUntil(() => taskList.BatchEntriesCompleted == document.Batch.BatchEntries.Count
+        && taskList.State == TaskList.States.Idle && AutomateClient.TaskListManager.NumberInProgress == 0, 30);
+
+      foreach (BatchEntry entry in document.Batch.BatchEntries)
+        Assert.AreEqual(BatchEntry.TaskListSuccessfullAnswer.Yes, entry.TaskListSuccessfull);
+      Assert.AreEqual(document.Batch.BatchEntries.Count, Directory.GetFiles(export.DestinationDirectory).Length);
     }
 
     private DownloadJob NewJob(string name)

@@ -100,6 +100,8 @@ namespace Automate.UI
 		{
 			if( disposing )
 			{
+				// A closed window stops listening, or the next run's Changed would reach it.
+				AutomateClient.TaskListManager.Changed -=new Automate.Model.TaskListManager.ChangedEventHandler(TaskListManager_Changed);
 				if (components != null) 
 				{
 					components.Dispose();
