@@ -50,7 +50,7 @@ namespace Automate.Model
     /// <summary>
     /// The character encoding (for unicode support).
     /// </summary>
-    Encoding characterEncoding = new UTF7Encoding();
+    Encoding characterEncoding = new UTF8Encoding();
 		#endregion
 
 		#region Functions
@@ -91,7 +91,7 @@ namespace Automate.Model
         // A batch archive without manifest.xml cannot be opened or saved.
         throw new Exception("Missing manifest file in " + zipFilename);
       }
-      // The manifest bytes are decoded as UTF-7, and saveToPersistence writes them back with the
+      // The manifest bytes are decoded as UTF-8, and saveToPersistence writes them back with the
       // same encoding.
       String manifestString = characterEncoding.GetString(manifestBytes);
       return manifestString;

@@ -417,10 +417,10 @@ namespace Automate.Model
             
             try
             {
-                OnStarted(new DownloadJobEventArgs(runAssociatedTaskList));
                 // Raised inside the try so the finally block always balances it, whether the run
                 // succeeds, fails or is cancelled.
                 this.DownloadJobManager.NumberInProgress ++;
+                OnStarted(new DownloadJobEventArgs(runAssociatedTaskList));
                 DateLastStarted = DateTime.Now;
                 // Authenticates on every run, before any lookup.
                 IxneLiaApplication.TransWrapper.Authenticate(AutomateClient.Username, AutomateClient.Password, null);

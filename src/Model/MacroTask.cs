@@ -34,10 +34,16 @@ namespace Automate.Model
 			if (!File.Exists(fn))
 				throw new FileNotFoundException("document " + fn + " was not found.");
 
-			// Open, run the macro, then close. If the macro throws, closeDocument is never called.
+			// Open, run the macro, then close. If the macro throws, the document is still closed.
 			IxneLiaApplication.WordController.openDocument(fn);
-			IxneLiaApplication.WordController.callApplicationMacro(macroName);
-			IxneLiaApplication.WordController.closeDocument(fn);
+			try
+			{
+				IxneLiaApplication.WordController.callApplicationMacro(macroName);
+			}
+			finally
+			{
+				IxneLiaApplication.WordController.closeDocument(fn);
+			}
 		}
 
 		public override Hashtable getAttributes()

@@ -90,13 +90,13 @@ namespace Automate.Model
 
 		public override object Clone()
 		{
-			// TaskList and SummarySheet are not copied, so the clone has no task list and the
-			// default summary path.
+			// TaskList is not copied, so the clone has no task list.
 			PrintTask pt = new PrintTask();
 			pt.printerName = printerName;
 			pt.printCoverSheet = printCoverSheet;
 			pt.coverSheet = coverSheet;
 			pt.printSummary = printSummary;
+			pt.summarySheet = summarySheet;
 			return pt;
 		}
 	}

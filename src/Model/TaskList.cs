@@ -244,13 +244,13 @@ namespace Automate.Model
 
 			try 
 			{
+				this.TaskListManager.NumberInProgress++;
 				// tasklist is starting
 				OnTaskListStarted(new TaskListEventArgs());
 				Log.logEvent("Starting TaskList: " + Name); 
 			
 				dateLastStarted = DateTime.Now;
 				state = States.Running;
-				this.TaskListManager.NumberInProgress++;
 				progress = 0;
 				batchEntriesCompleted = 0;
 				batchEntriesFailed = 0;

@@ -28,8 +28,7 @@ namespace Automate.Model {
 		}
 
 		public override void setAttributes(Hashtable ht) {
-			// Convert.ToInt16 limits a saved value to 32767 ms; a larger value throws on load.
-			SleepMillis = Convert.ToInt16(ht["SleepMillis"]);
+			SleepMillis = Convert.ToInt32(ht["SleepMillis"]);
 		}
 		public override object Clone() {
 			TestTask newTask = new TestTask();

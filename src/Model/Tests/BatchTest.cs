@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using System.Collections;
 using NUnit.Framework;
 using Automate.Model;
@@ -214,7 +215,7 @@ namespace Automate.Model.Tests
             string filename = Path.Combine(this.myTempDirectory, "batchTemp.rcf");
             File.Copy(batch.Filename,filename);
             // sometimes files are copied with read-only, so remove that attribute here in order to delete the file afterwards
-            File.SetAttributes(batch.Filename, FileAttributes.Normal);
+            File.SetAttributes(filename, FileAttributes.Normal);
             batch.Filename = filename;
             batch.openBatch(batch.Filename);
 
@@ -233,6 +234,22 @@ namespace Automate.Model.Tests
             entry = (BatchEntry)batch.BatchEntries[0];
             Assert.AreEqual(BatchEntry.TaskListSuccessfullAnswer.Yes, entry.TaskListSuccessfull);
             Assert.AreEqual("Changed", entry.StatusOfTask);
+        }
+
+        [Test]
+        public void SaveStateToPersistence_Utf8Manifest()
+        {
+            // An ordinary UTF-8 manifest, with accented letters and a plus sign, is read and
+            // written back unchanged.
+            string filename = Path.Combine(this.myTempDirectory, "batchUtf8.rcf");
+            File.Copy(batch.Filename, filename);
+            File.SetAttributes(filename, FileAttributes.Normal);
+            string manifest = Encoding.UTF8.GetString(ZipUtil.getZipEntry(filename, "manifest.xml"));
+            ZipUtil.replaceZipEntry(filename, "manifest.xml", Encoding.UTF8.GetBytes(manifest.Replace("Adams", "N\u00fa\u00f1ez+Adams")));
+            batch.openBatch(filename);
+            Assert.AreEqual("N\u00fa\u00f1ez+Adams", ((BatchEntry)batch.BatchEntries[0]).Report.patient.lastName);
+            batch.saveToPersistence();
+            StringAssert.Contains("N\u00fa\u00f1ez+Adams", Encoding.UTF8.GetString(ZipUtil.getZipEntry(filename, "manifest.xml")));
         }
 
         [Test]

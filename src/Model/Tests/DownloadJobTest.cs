@@ -177,8 +177,10 @@ namespace Automate.Model.Tests
         public void Run_RunAssociatedTaskList(bool runAssociatedTasklist)
         {
             downloadJob.GreatestGReportId = -1;
+            // Earlier than the sample store's reports, so the run downloads them.
+            downloadJob.DateToBeginDownload = new DateTime(2000, 1, 1);
             downloadJob.run(runAssociatedTasklist);
-            NUnit.Framework.Assert.IsFalse (100 == downloadJob.GreatestGReportId);
+            NUnit.Framework.Assert.IsFalse (-1 == downloadJob.GreatestGReportId);
             NUnit.Framework.Assert.IsTrue(receivedStartedEvent);
             NUnit.Framework.Assert.IsFalse(receivedFailedEvent);
             NUnit.Framework.Assert.IsFalse(receivedCancelledEvent);

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 using NUnit.Framework;
 
@@ -57,6 +58,17 @@ namespace Automate.Model.Tests
 			// Running a macro that does not exist must raise an error rather than be silently
 			// skipped.
 			task.runImpl(batchEntry);
+		}
+
+		[Test]
+		public void MacroTask_MacroFails_DocumentIsClosed()
+		{
+			MacroTask task = new MacroTask();
+			task.MacroName = "bogusMacroName";
+			Assert.Throws<Exception>(() => task.runImpl(batchEntry));
+			// The Word stand-in keeps the open document until closeDocument.
+			FieldInfo openDocument = typeof(WordController).GetField("activeDocument", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.IsNull(openDocument.GetValue(IxneLiaApplication.WordController));
 		}
 		
 	}

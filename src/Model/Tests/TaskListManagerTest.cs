@@ -173,6 +173,8 @@ namespace Automate.Model.Tests {
 			try {
 				taskList.runOnSelected(batch, null);
 				Assert.Fail("Should have received an Exception because a TaskList is already running");
+			} catch (AssertionException) {
+				throw;
 			} catch (Exception e) {
 				// The exception is the expected outcome; only its message is logged.
 				Log.logEvent(e.Message);

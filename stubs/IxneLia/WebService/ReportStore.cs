@@ -136,7 +136,7 @@ namespace IxneLia.SharedCodeCS.WebService
     }
 
     /// <summary>
-    /// An RCF batch of the reports, in the order given: a zip of manifest.xml (UTF-7, a report
+    /// An RCF batch of the reports, in the order given: a zip of manifest.xml (UTF-8, a report
     /// element per report) and the document of each report as &lt;account&gt;-&lt;reportid&gt;.doc.
     /// </summary>
     public byte[] GetReportBatch(string user, Report[] reports)
@@ -166,7 +166,7 @@ namespace IxneLia.SharedCodeCS.WebService
       MemoryStream bytes = new MemoryStream();
       using (ZipOutputStream zip = new ZipOutputStream(bytes))
       {
-        AddEntry(zip, "manifest.xml", new UTF7Encoding().GetBytes(manifest.ToString()));
+        AddEntry(zip, "manifest.xml", new UTF8Encoding().GetBytes(manifest.ToString()));
         foreach (string name in documents)
           AddEntry(zip, name, File.ReadAllBytes(Path.Combine(Path.Combine(folder, "Documents"), name)));
       }
