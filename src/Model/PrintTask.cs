@@ -74,6 +74,9 @@ namespace Automate.Model
 			PrintCoverSheet = Convert.ToBoolean(ht["PrintCoverSheet"]);
 			CoverSheet = (string) ht["CoverSheet"];
 			PrintSummary = Convert.ToBoolean(ht["PrintSummary"]);
+			// A list saved without the key keeps the default summary sheet.
+			if (ht["SummarySheet"] != null)
+				SummarySheet = (string) ht["SummarySheet"];
 		}
 
 		public override Hashtable getAttributes()
@@ -83,8 +86,8 @@ namespace Automate.Model
 			ht.Add("PrinterName", PrinterName);
 			ht.Add("PrintCoverSheet", PrintCoverSheet);
 			ht.Add("CoverSheet", CoverSheet);
-			// SummarySheet is not saved, so after loading it goes back to the default path.
 			ht.Add("PrintSummary", PrintSummary);
+			ht.Add("SummarySheet", SummarySheet);
 			return ht;
 		}
 
