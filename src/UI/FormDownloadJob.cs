@@ -915,6 +915,7 @@ namespace Automate.UI
 				case FormState.LoadingData:
 					jobHelper.CancelDownload();
 					State = FormState.Closing;
+					e.Cancel = true;
 					break;
 			}
 		}
