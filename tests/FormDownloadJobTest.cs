@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
 using NUnit.Framework;
 using Automate.Model;
 using Automate.Model.Tests;
 using Automate.UI;
+using Automate.UI.Forms;
 using IxneLia.SharedCodeCS.Util;
 
 namespace Automate.Tests
@@ -27,6 +29,24 @@ namespace Automate.Tests
       Assert.IsFalse(dialog.IsDisposed);
       ProgramJobs.PumpUntil(() => dialog.IsDisposed, 10);
       Assert.IsTrue(dialog.IsDisposed);
+    }
+
+    [Test]
+    public void HelperReset_NextLoadListsOnlyItsAccountsWorktypes()
+    {
+      IxneLiaApplication.TransWrapper.Authenticate(AutomateClient.Username, AutomateClient.Password, "");
+      FormDownloadJobHelper helper = new FormDownloadJobHelper();
+      helper.Accounts.Add("aamt");
+      helper.DownloadPhysiciansAndWorkTypes();
+      helper.Reset();
+      helper.Accounts.Add("northside");
+      helper.DownloadPhysiciansAndWorkTypes();
+
+      // The store has two worktypes of northside: History and Physical, Discharge Summary.
+      ArrayList worktypes = helper.GetAllWorktypes();
+      Assert.AreEqual(2, worktypes.Count);
+      foreach (FormDownloadJobHelper.SuperWorktype worktype in worktypes)
+        CollectionAssert.AreEqual(new string[] { "northside" }, worktype.TransAccounts);
     }
   }
 }

@@ -498,13 +498,13 @@ namespace Automate.UI.Forms
 		}
 
 		/// <summary>
-		/// Clears accounts and physicians only; htWorktypes keeps its entries, so worktypes from an
-		/// earlier load stay merged into later ones.
+		/// Clears accounts, physicians and worktypes, so a later load starts from empty tables.
 		/// </summary>
 		public void Reset()
 		{
 			accounts = new ArrayList();			
 			htDictatings = new Hashtable();
+			htWorktypes = new Hashtable();
 		}
 
 		public string GetContentsOfAccounts()
