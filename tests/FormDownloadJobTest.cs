@@ -48,5 +48,41 @@ namespace Automate.Tests
       foreach (FormDownloadJobHelper.SuperWorktype worktype in worktypes)
         CollectionAssert.AreEqual(new string[] { "northside" }, worktype.TransAccounts);
     }
+
+    [Test]
+    public void Ok_EmailOptionsUnticked_SavesNoAddress()
+    {
+      DownloadJob job = OkOnNewJob(dialog =>
+      {
+        ((TextBox)ProgramJobs.Field(dialog, "txtEmailOnSuccess")).Text = "ops@example.org";
+        ((TextBox)ProgramJobs.Field(dialog, "txtEmailOnFailure")).Text = "ops@example.org";
+      });
+
+      Assert.AreEqual("", job.EmailAddressOnSuccess);
+      Assert.AreEqual("", job.EmailAddressOnFailure);
+    }
+
+    [Test]
+    public void Ok_RunTaskListTickedWithNoTaskLists_SavesTheJobWithoutOne()
+    {
+      foreach (TaskList existing in new ArrayList(AutomateClient.TaskListManager.TaskLists))
+        AutomateClient.TaskListManager.removeTaskList(existing);
+
+      DownloadJob job = OkOnNewJob(dialog => ((CheckBox)ProgramJobs.Field(dialog, "checkRunTaskList")).Checked = true);
+
+      Assert.IsNull(job.TaskList);
+    }
+
+    /// <summary>Opens the form on a new job, sets it up and presses OK; returns the job.</summary>
+    private static DownloadJob OkOnNewJob(Action<FormDownloadJob> setUp)
+    {
+      FormDownloadJob dialog = new FormDownloadJob();
+      dialog.JobToEdit = null;
+      dialog.Show();
+      setUp(dialog);
+      ProgramJobs.Invoke(dialog, "cmdOK_Click", null, EventArgs.Empty);
+      Assert.AreEqual(DialogResult.OK, dialog.DialogResult);
+      return dialog.JobToEdit;
+    }
   }
 }

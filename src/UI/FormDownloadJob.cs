@@ -1073,7 +1073,7 @@ namespace Automate.UI
 			jobToEdit.Name				= txtJobName.Text;
 
 			// save task list tab
-			if (checkRunTaskList.Checked)
+			if (checkRunTaskList.Checked && (comboTaskLists.SelectedItem != null))
 			{
 				TaskList list		= (TaskList) comboTaskLists.SelectedItem;
 				jobToEdit.TaskList	= list;
@@ -1106,8 +1106,8 @@ namespace Automate.UI
 
 		private void saveOptionsTab()
 		{
-			jobToEdit.EmailAddressOnSuccess = txtEmailOnSuccess.Text;
-			jobToEdit.EmailAddressOnFailure = txtEmailOnFailure.Text;
+			jobToEdit.EmailAddressOnSuccess = checkBoxSendEmailWhenFinished.Checked ? txtEmailOnSuccess.Text : "";
+			jobToEdit.EmailAddressOnFailure = checkBoxSendEmailOnFailure.Checked ? txtEmailOnFailure.Text : "";
 		}
 
 		private void saveScheduleTab()
