@@ -94,6 +94,7 @@ namespace Automate.UI
 		{
 			if( disposing )
 			{
+				AutomateClient.TaskListManager.Changed -= new TaskListManager.ChangedEventHandler(TaskListManager_Changed);
 				if (components != null) 
 				{
 					components.Dispose();
@@ -1596,7 +1597,8 @@ namespace Automate.UI
 					smartCheckedListBoxDictatings.Items.Add(item);
 				}
 
-				smartCheckedListBoxAccounts.Refresh();
+				smartCheckedListBoxDictatings.ResumeLayout();
+				smartCheckedListBoxDictatings.Refresh();
 
 				if (resetRadioBttns)
 				{
@@ -1662,7 +1664,8 @@ namespace Automate.UI
 					smartCheckedListBoxWorktypes.Items.Add(item);
 				}
 
-				smartCheckedListBoxAccounts.Refresh();
+				smartCheckedListBoxWorktypes.ResumeLayout();
+				smartCheckedListBoxWorktypes.Refresh();
 
 				if (resetRadioBttns)
 				{
@@ -1797,6 +1800,7 @@ namespace Automate.UI
 					}
 				}
 			}
+			dlg.Dispose();
 		}
 
 		private bool ListBoxContains(string physicianId)

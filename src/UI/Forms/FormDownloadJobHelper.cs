@@ -394,9 +394,8 @@ namespace Automate.UI.Forms
 			{
 				IxneLia.SharedCode.Log.logEvent("Error While Indexing Downloaded Data:: " + ex.ToString());
 				
-				// The caught exception is not placed in the args, so IndexingFailed handlers
-				// receive a null Exception.
 				FailedEventArgs evts = new FailedEventArgs();
+				evts.Exception = ex;
 				
 				OnIndexingFailed(evts);
 			}
@@ -551,17 +550,17 @@ namespace Automate.UI.Forms
 		/// <summary>
 		/// Starts LoadData on a background thread, so every download and indexing event is raised
 		/// off the UI thread and handlers must marshal to the form themselves.
-		/// AccountsDownloadStarted is raised after Start, so the worker may already have raised
-		/// later events before it.
+		/// AccountsDownloadStarted is raised before Start, so it comes ahead of the worker's
+		/// events.
 		/// </summary>
 		public void BeginLoadData()
 		{
 			loadDataT = new Thread(new ThreadStart(LoadData));
 			loadDataT.Name="LoadData";
 			loadDataT.IsBackground = true;
-			loadDataT.Start();
-			
 			this.OnAccountsDownloadStarted(System.EventArgs.Empty);
+			
+			loadDataT.Start();
 		}
 
 		public bool DownloadAccounts()

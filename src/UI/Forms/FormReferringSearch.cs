@@ -480,9 +480,9 @@ namespace Automate.UI.Forms
 
             Physician[] physicians = e.physicians;
 
-            // On a null array the previous htReferrings is kept, so the list is refilled with the
-            // prior results after the message box.
-            if (physicians == null) {
+            // On a null or empty array the previous htReferrings is kept, so the list is refilled
+            // with the prior results after the message box.
+            if (physicians == null || physicians.Length == 0) {
                 Log.logEvent("Index Data:: No Physicians where found.");
                 NoPhysiciansFound();
             }
