@@ -73,6 +73,24 @@ namespace Automate.Tests
       Assert.IsNull(job.TaskList);
     }
 
+    [Test]
+    public void ReferringSearch_CloseWhileSearching_StaysUntilTheSearchEnds()
+    {
+      IxneLiaApplication.TransWrapper.Authenticate(AutomateClient.Username, AutomateClient.Password, "");
+      FormReferringSearch search = new FormReferringSearch();
+      search.SearchAccounts = new ArrayList(new string[] { "aamt" });
+      search.JobHelper = new FormDownloadJobHelper();
+      search.Show();
+      ProgramJobs.Invoke(search, "cmdSearch_Click", null, EventArgs.Empty);
+      System.Threading.Thread thread = (System.Threading.Thread)ProgramJobs.Field(search, "searchT");
+      search.Close();
+
+      Assert.IsFalse(search.IsDisposed);
+      ProgramJobs.PumpUntil(() => !thread.IsAlive, 5);
+      search.Close();
+      Assert.IsTrue(search.IsDisposed);
+    }
+
     /// <summary>Opens the form on a new job, sets it up and presses OK; returns the job.</summary>
     private static DownloadJob OkOnNewJob(Action<FormDownloadJob> setUp)
     {

@@ -109,6 +109,7 @@ namespace Automate.UI.Forms
 			SearchCompleted +=new SearchCompletedEventHandler(FormReferringSearch_SearchCompleted);
 			SearchCanceled +=new SearchCanceledEventHandler(FormReferringSearch_SearchCanceled);
 			SearchFailed +=new SearchFailedEventHandler(FormReferringSearch_SearchFailed);
+			Closing += new CancelEventHandler(FormReferringSearch_Closing);
 
 		}
 
@@ -360,6 +361,19 @@ namespace Automate.UI.Forms
         private void cmdCancel_Click(object sender, System.EventArgs e)
 		{
 			Close();
+		}
+
+		/// <summary>
+		/// A running search reports to this form when it ends, so the form does not close before
+		/// then: closing cancels the search instead.
+		/// </summary>
+		private void FormReferringSearch_Closing(object sender, CancelEventArgs e)
+		{
+			if ((searchT != null) && searchT.IsAlive)
+			{
+				CancelSearch();
+				e.Cancel = true;
+			}
 		}
 		#endregion
 		#region UI Methods
