@@ -94,6 +94,7 @@ namespace Automate.UI
 		{
 			if( disposing )
 			{
+				AutomateClient.TaskListManager.Changed -= new TaskListManager.ChangedEventHandler(TaskListManager_Changed);
 				if (components != null) 
 				{
 					components.Dispose();
@@ -915,6 +916,7 @@ namespace Automate.UI
 				case FormState.LoadingData:
 					jobHelper.CancelDownload();
 					State = FormState.Closing;
+					e.Cancel = true;
 					break;
 			}
 		}
@@ -1072,7 +1074,7 @@ namespace Automate.UI
 			jobToEdit.Name				= txtJobName.Text;
 
 			// save task list tab
-			if (checkRunTaskList.Checked)
+			if (checkRunTaskList.Checked && (comboTaskLists.SelectedItem != null))
 			{
 				TaskList list		= (TaskList) comboTaskLists.SelectedItem;
 				jobToEdit.TaskList	= list;
@@ -1105,8 +1107,8 @@ namespace Automate.UI
 
 		private void saveOptionsTab()
 		{
-			jobToEdit.EmailAddressOnSuccess = txtEmailOnSuccess.Text;
-			jobToEdit.EmailAddressOnFailure = txtEmailOnFailure.Text;
+			jobToEdit.EmailAddressOnSuccess = checkBoxSendEmailWhenFinished.Checked ? txtEmailOnSuccess.Text : "";
+			jobToEdit.EmailAddressOnFailure = checkBoxSendEmailOnFailure.Checked ? txtEmailOnFailure.Text : "";
 		}
 
 		private void saveScheduleTab()
@@ -1595,7 +1597,8 @@ namespace Automate.UI
 					smartCheckedListBoxDictatings.Items.Add(item);
 				}
 
-				smartCheckedListBoxAccounts.Refresh();
+				smartCheckedListBoxDictatings.ResumeLayout();
+				smartCheckedListBoxDictatings.Refresh();
 
 				if (resetRadioBttns)
 				{
@@ -1661,7 +1664,8 @@ namespace Automate.UI
 					smartCheckedListBoxWorktypes.Items.Add(item);
 				}
 
-				smartCheckedListBoxAccounts.Refresh();
+				smartCheckedListBoxWorktypes.ResumeLayout();
+				smartCheckedListBoxWorktypes.Refresh();
 
 				if (resetRadioBttns)
 				{
@@ -1796,6 +1800,7 @@ namespace Automate.UI
 					}
 				}
 			}
+			dlg.Dispose();
 		}
 
 		private bool ListBoxContains(string physicianId)

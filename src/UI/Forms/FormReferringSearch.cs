@@ -109,6 +109,7 @@ namespace Automate.UI.Forms
 			SearchCompleted +=new SearchCompletedEventHandler(FormReferringSearch_SearchCompleted);
 			SearchCanceled +=new SearchCanceledEventHandler(FormReferringSearch_SearchCanceled);
 			SearchFailed +=new SearchFailedEventHandler(FormReferringSearch_SearchFailed);
+			Closing += new CancelEventHandler(FormReferringSearch_Closing);
 
 		}
 
@@ -361,6 +362,19 @@ namespace Automate.UI.Forms
 		{
 			Close();
 		}
+
+		/// <summary>
+		/// A running search reports to this form when it ends, so the form does not close before
+		/// then: closing cancels the search instead.
+		/// </summary>
+		private void FormReferringSearch_Closing(object sender, CancelEventArgs e)
+		{
+			if ((searchT != null) && searchT.IsAlive)
+			{
+				CancelSearch();
+				e.Cancel = true;
+			}
+		}
 		#endregion
 		#region UI Methods
 		private void CancelSearch()
@@ -480,9 +494,9 @@ namespace Automate.UI.Forms
 
             Physician[] physicians = e.physicians;
 
-            // On a null array the previous htReferrings is kept, so the list is refilled with the
-            // prior results after the message box.
-            if (physicians == null) {
+            // On a null or empty array the previous htReferrings is kept, so the list is refilled
+            // with the prior results after the message box.
+            if (physicians == null || physicians.Length == 0) {
                 Log.logEvent("Index Data:: No Physicians where found.");
                 NoPhysiciansFound();
             }
