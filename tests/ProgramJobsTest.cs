@@ -246,6 +246,58 @@ namespace Automate.Tests
       manager.Dispose();
       Assert.AreSame(edited, AutomateClient.TaskListManager.getTaskList("Daily"));
     }
+
+    /// <summary>Shows the task editor in a form, which runs its Load.</summary>
+    private static T Shown<T>(T editor) where T : Control
+    {
+      Form host = new Form();
+      host.Controls.Add(editor);
+      host.Show();
+      Application.DoEvents();
+      return editor;
+    }
+
+    [Test]
+    public void TaskEditors_SaveWithNothingChosen_ReturnsFalse()
+    {
+      Directory.CreateDirectory(tempRoot);
+      Automate.UI.ExportTask export = Shown(new Automate.UI.ExportTask());
+      ((TextBox)ProgramJobs.Field(export, "txtFolderPath")).Text = tempRoot;
+      PrintingTask print = Shown(new PrintingTask());
+
+      foreach (Func<bool> save in new Func<bool>[] { export.Save, print.Save })
+      {
+        Timer warning = ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
+        try { Assert.IsFalse(save()); }
+        finally { warning.Dispose(); }
+      }
+      Assert.IsNull(export.Task);
+      Assert.IsNull(print.Task);
+      Assert.Greater(((ComboBox)ProgramJobs.Field(export, "comboFormat")).Items.Count, 0);
+    }
+
+    [Test]
+    public void PrintTaskEditor_NoPrinters_Loads()
+    {
+      // A machine with no printers: under Mono the settings the program reads are those of the
+      // config system's Configuration, which lists none while the editor loads.
+      object system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+      System.Configuration.Configuration config = (System.Configuration.Configuration)system.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
+      System.Configuration.KeyValueConfigurationElement printers = config.AppSettings.Settings["Printers"];
+      string before = printers.Value;
+      PrintTask task = new PrintTask();
+      task.PrinterName = "Office Printer";
+      task.PrintSummary = true;
+      PrintingTask print = new PrintingTask();
+      print.Task = task;
+      printers.Value = "";
+      try { Shown(print); }
+      finally { printers.Value = before; }
+
+      // Load goes on past the printers to the task's other settings.
+      Assert.IsTrue(((CheckBox)ProgramJobs.Field(print, "checkBoxSummary")).Checked);
+    }
+
   }
 
   /// <summary>
@@ -267,7 +319,7 @@ namespace Automate.Tests
 
     /// <summary>Runs act on the first open form that matches, once it shows, from inside the
     /// modal loop of the dialog that the next call opens.</summary>
-    public static void WhenShown(Func<Form, bool> match, Action<Form> act)
+    public static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
     {
       Timer timer = new Timer();
       timer.Interval = 100;
@@ -284,6 +336,7 @@ namespace Automate.Tests
         }
       };
       timer.Start();
+      return timer;
     }
 
     /// <summary>Makes row the only selected row of the list control's grid.</summary>

@@ -242,8 +242,8 @@ namespace Automate.UI
 
 		#region public methods
 		/// <summary>
-		/// Returns false and leaves the task untouched when the folder is empty or missing;
-		/// otherwise writes to the assigned task or a new one.
+		/// Returns false and leaves the task untouched when the folder is empty or missing or no
+		/// format is chosen; otherwise writes to the assigned task or a new one.
 		/// </summary>
 		public bool Save()
 		{
@@ -259,6 +259,12 @@ namespace Automate.UI
 			if(!Directory.Exists(txtFolderPath.Text))
 			{
 				MessageBox.Show("The folder you specified for Export does not exist.  Please enter a valid folder.", "Export Folder not found.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+
+			if(comboFormat.SelectedItem==null)
+			{
+				MessageBox.Show("Please choose a format for Export.", "Export Format missing.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return false;
 			}
 

@@ -264,8 +264,8 @@ namespace Automate.UI
 						found = true;
 					}
 				}
-				// When the stored printer is no longer listed, the first entry is selected.
-				if(!found)
+				// When the stored printer is no longer listed, the first entry, if any, is selected.
+				if(!found && comboPrinterNames.Items.Count > 0)
 				{
 					comboPrinterNames.SelectedIndex = 0;
 				}
@@ -287,8 +287,8 @@ namespace Automate.UI
 
 		#region public methods
 		/// <summary>
-		/// The template is checked only when the cover sheet box is checked. Both failures return
-		/// false before the task is created or changed.
+		/// The template is checked only when the cover sheet box is checked. Its failures and a
+		/// missing printer return false before the task is created or changed.
 		/// </summary>
 		public bool Save()
 		{
@@ -304,6 +304,12 @@ namespace Automate.UI
 			if(checkBoxCoverSheet.Checked && !File.Exists(txtCoverSheetPath.Text))
 			{
 				MessageBox.Show("The coversheet template you have specified does not exist.  Please enter a valid cover sheet template.", "Cover Sheet not found.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+
+			if(comboPrinterNames.SelectedItem==null)
+			{
+				MessageBox.Show("Please choose a printer.", "Printer missing.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return false;
 			}
 
