@@ -173,6 +173,37 @@ namespace Automate.Tests
       Assert.IsTrue(cancelled);
     }
 
+    [Test]
+    public void UpdateWhileBusy_DeclinedOnIdle_IsNotShownAgain()
+    {
+      FieldInfo action = typeof(Options).GetField("_updateAction", BindingFlags.Static | BindingFlags.NonPublic);
+      object before = action.GetValue(null);
+      action.SetValue(null, Options.UPDATE_ACTION.INSTALL_AUTOMATICALLY);
+      int notices = 0;
+      Timer decline = new Timer();
+      decline.Tick += delegate
+      {
+        foreach (Form f in Application.OpenForms)
+          if (f.GetType().Name == "MessageBoxForm" && f.Visible) { notices++; f.DialogResult = DialogResult.No; break; }
+      };
+      decline.Start();
+      try
+      {
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
+        ProgramJobs.Invoke(form, "UpdateIsAvailable", null, new System.ComponentModel.CancelEventArgs());
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.IDLE;
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.IDLE;
+      }
+      finally
+      {
+        decline.Dispose();
+        action.SetValue(null, before);
+      }
+
+      Assert.AreEqual(1, notices);
+    }
+
     /// <summary>Selects the job's row in the main window's job list, as a click does.</summary>
     private void SelectJob(DownloadJob job)
     {

@@ -1170,6 +1170,7 @@ namespace Automate.UI
 				// the agent is stopped here, because there is no event args to cancel.
 				if(updateAppWhenStateIsIdle)
 				{
+					updateAppWhenStateIsIdle = false;
 					bool cancelUpdateBecauseUpdatesHaveBeenPaused = false;
 					bool updateAppNow = UpdateAgentUtil.ShowUpdateNotice("Automate", true, true, this, out cancelUpdateBecauseUpdatesHaveBeenPaused);
 					if(cancelUpdateBecauseUpdatesHaveBeenPaused)
