@@ -329,6 +329,30 @@ namespace Automate.Tests
       Assert.IsTrue(((CheckBox)ProgramJobs.Field(print, "checkBoxSummary")).Checked);
     }
 
+    [Test]
+    public void Options_CloseDuringAuthenticationTest_WaitsForTheTest()
+    {
+      FormOptions options = new FormOptions();
+      string stateAtClose = null;
+      options.Closed += delegate { stateAtClose = ProgramJobs.Field(options, "State").ToString(); };
+      ProgramJobs.WhenShown(f => f is FormOptions, f =>
+      {
+        foreach (string box in new string[] { "txtUsername", "txtPassword", "txtPasswordConfirm" })
+          ((TextBox)ProgramJobs.Field(f, box)).Text = "automate";
+        ProgramJobs.Invoke(f, "cmdTestAuth_Click", null, EventArgs.Empty);
+        ProgramJobs.PumpUntil(() => IxneLiaApplication.TransWrapper.StateOfRequest == IxneLia.SharedCodeCS.WebService.TransWrapper.RequestState.Active, 5);
+        f.Close();
+      });
+      Timer result = ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
+      options.ShowDialog();
+      System.Threading.Thread worker = (System.Threading.Thread)ProgramJobs.Field(options, "authenticationT");
+      ProgramJobs.PumpUntil(() => !worker.IsAlive, 5);
+      result.Dispose();
+      options.Dispose();
+
+      // The close waits until the test reports back.
+      Assert.AreEqual("Closed", stateAtClose);
+    }
   }
 
   /// <summary>

@@ -791,6 +791,7 @@ public class FormOptions : Form
             case FormState.Busy:
                 CancelAuthenticationTest();
                 State = FormState.Closing;
+                e.Cancel = true;
                 break;
         }
     }
@@ -1215,6 +1216,7 @@ public class FormOptions : Form
             // The handlers must be attached before the thread starts, or the Started event could
             // be raised with no listener and the Cancel button would stay disabled.
             SubscribeToAuthenticationEvents();
+            State = FormState.Busy;
             authenticationT = new Thread(RunAuthenticationThread);
             authenticationT.Name = "AuthenticationTest";
             // A background thread does not keep the process alive if the application exits while a
