@@ -91,7 +91,8 @@ namespace Automate
 
 		public override Icon getAppIcon()
 		{
-      return (new FormMain()).Icon;
+      using (FormMain form = new FormMain())
+        return form.Icon;
 		}
 
     public override string AppVersionImpl

@@ -410,13 +410,14 @@ namespace Automate.UI
 
 		/// <summary>
 		/// Rebuilds the grid from the batch, so it also runs after the entries are re-sorted. Each
-		/// pass subscribes to every entry again; nothing here unsubscribes first.
+		/// pass unsubscribes every entry first, so an entry holds one set of handlers.
 		/// </summary>
 		private void PopulateGrid()
 		{
 			reportListRCF.ClearBatchEntries();
 			foreach(BatchEntry be in batch.BatchEntries)
 			{
+				UnsubscribeFromBatchEntryEvents(be);
 				SubscribeToBatchEntryEvents(be);
 				reportListRCF.AddBatchEntry(be);
 			}

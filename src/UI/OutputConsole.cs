@@ -118,9 +118,9 @@ namespace Automate.UI
             else
                 consoleLines.Add(line);
 
-            // The count is read from the box before the new text is assigned, and at most one
+            // The count is read from the list after the new entry is added, and at most one
             // oldest entry is dropped per call.
-            if (richTextBoxConsole.Lines.Length> MAX_CONSOLE_LINES) 
+            if (consoleLines.Count> MAX_CONSOLE_LINES) 
                 consoleLines.RemoveAt(0);
 
             string[] lines = (string[])consoleLines.ToArray(typeof(string));

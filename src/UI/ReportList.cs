@@ -410,6 +410,10 @@ namespace Automate.UI
 						gridReports.SelectedRows.Add(ber.Row);
 					}
 				}
+				else
+				{
+					ber.Row.EndEdit();
+				}
 			}
 		}
 	}

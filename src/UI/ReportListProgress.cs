@@ -38,6 +38,7 @@ namespace Automate.UI
 				{
 					components.Dispose();
 				}
+				timerHideProgressBar.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -94,7 +95,7 @@ namespace Automate.UI
 			// 
 			// timerHideProgressBar
 			// 
-			this.timerHideProgressBar.Enabled = true;
+			this.timerHideProgressBar.Enabled = false;
 			this.timerHideProgressBar.SynchronizingObject = this;
 			this.timerHideProgressBar.Elapsed += new System.Timers.ElapsedEventHandler(this.timerHideProgressBar_Elapsed);
 			// 

@@ -266,6 +266,8 @@ namespace Automate.UI
 			if(task != null)
 				printTask.Task = (PrintTask) task;
 			
+			if(panelContainer.Controls.Count > 0)
+				panelContainer.Controls[0].Dispose();
 			panelContainer.Controls.Clear();
 
 			panelContainer.Controls.Add(printTask);
@@ -286,6 +288,8 @@ namespace Automate.UI
 			if(task != null)
 				exportTask.Task = (Automate.Model.ExportTask) task;
 					
+			if(panelContainer.Controls.Count > 0)
+				panelContainer.Controls[0].Dispose();
 			panelContainer.Controls.Clear();
 			panelContainer.Controls.Add(exportTask);
 			this.Size = new Size(this.Width, exportTask.Height +verticalOffset);
@@ -301,6 +305,8 @@ namespace Automate.UI
 			if(task != null)
 				macroTask.Task = (MacroTask) task;
 			
+			if(panelContainer.Controls.Count > 0)
+				panelContainer.Controls[0].Dispose();
 			panelContainer.Controls.Clear();
 			panelContainer.Controls.Add(macroTask);
 			this.Size = new Size(this.Width, macroTask.Height +verticalOffset);
