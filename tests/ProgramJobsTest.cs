@@ -305,6 +305,8 @@ namespace Automate.Tests
       Assert.IsNull(export.Task);
       Assert.IsNull(print.Task);
       Assert.Greater(((ComboBox)ProgramJobs.Field(export, "comboFormat")).Items.Count, 0);
+      export.FindForm().Dispose();
+      print.FindForm().Dispose();
     }
 
     [Test]
@@ -327,6 +329,7 @@ namespace Automate.Tests
 
       // Load goes on past the printers to the task's other settings.
       Assert.IsTrue(((CheckBox)ProgramJobs.Field(print, "checkBoxSummary")).Checked);
+      print.FindForm().Dispose();
     }
 
     [Test]
@@ -373,7 +376,7 @@ namespace Automate.Tests
     }
 
     /// <summary>Runs act on the first open form that matches, once it shows, from inside the
-    /// modal loop of the dialog that the next call opens.</summary>
+    /// modal loop of the dialog that the next call opens. Disposing the returned timer stops the wait.</summary>
     public static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
     {
       Timer timer = new Timer();
