@@ -173,6 +173,37 @@ namespace Automate.Tests
       Assert.IsTrue(cancelled);
     }
 
+    [Test]
+    public void UpdateWhileBusy_DeclinedOnIdle_IsNotShownAgain()
+    {
+      FieldInfo action = typeof(Options).GetField("_updateAction", BindingFlags.Static | BindingFlags.NonPublic);
+      object before = action.GetValue(null);
+      action.SetValue(null, Options.UPDATE_ACTION.INSTALL_AUTOMATICALLY);
+      int notices = 0;
+      Timer decline = new Timer();
+      decline.Tick += delegate
+      {
+        foreach (Form f in Application.OpenForms)
+          if (f.GetType().Name == "MessageBoxForm" && f.Visible) { notices++; f.DialogResult = DialogResult.No; break; }
+      };
+      decline.Start();
+      try
+      {
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
+        ProgramJobs.Invoke(form, "UpdateIsAvailable", null, new System.ComponentModel.CancelEventArgs());
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.IDLE;
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.BUSY;
+        IxneLiaApplication.State = IxneLiaApplication.ApplicationState.IDLE;
+      }
+      finally
+      {
+        decline.Dispose();
+        action.SetValue(null, before);
+      }
+
+      Assert.AreEqual(1, notices);
+    }
+
     /// <summary>Selects the job's row in the main window's job list, as a click does.</summary>
     private void SelectJob(DownloadJob job)
     {
@@ -246,6 +277,85 @@ namespace Automate.Tests
       manager.Dispose();
       Assert.AreSame(edited, AutomateClient.TaskListManager.getTaskList("Daily"));
     }
+
+    /// <summary>Shows the task editor in a form, which runs its Load.</summary>
+    private static T Shown<T>(T editor) where T : Control
+    {
+      Form host = new Form();
+      host.Controls.Add(editor);
+      host.Show();
+      Application.DoEvents();
+      return editor;
+    }
+
+    [Test]
+    public void TaskEditors_SaveWithNothingChosen_ReturnsFalse()
+    {
+      Directory.CreateDirectory(tempRoot);
+      Automate.UI.ExportTask export = Shown(new Automate.UI.ExportTask());
+      ((TextBox)ProgramJobs.Field(export, "txtFolderPath")).Text = tempRoot;
+      PrintingTask print = Shown(new PrintingTask());
+
+      foreach (Func<bool> save in new Func<bool>[] { export.Save, print.Save })
+      {
+        Timer warning = ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
+        try { Assert.IsFalse(save()); }
+        finally { warning.Dispose(); }
+      }
+      Assert.IsNull(export.Task);
+      Assert.IsNull(print.Task);
+      Assert.Greater(((ComboBox)ProgramJobs.Field(export, "comboFormat")).Items.Count, 0);
+      export.FindForm().Dispose();
+      print.FindForm().Dispose();
+    }
+
+    [Test]
+    public void PrintTaskEditor_NoPrinters_Loads()
+    {
+      // A machine with no printers: under Mono the settings the program reads are those of the
+      // config system's Configuration, which lists none while the editor loads.
+      object system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+      System.Configuration.Configuration config = (System.Configuration.Configuration)system.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
+      System.Configuration.KeyValueConfigurationElement printers = config.AppSettings.Settings["Printers"];
+      string before = printers.Value;
+      PrintTask task = new PrintTask();
+      task.PrinterName = "Office Printer";
+      task.PrintSummary = true;
+      PrintingTask print = new PrintingTask();
+      print.Task = task;
+      printers.Value = "";
+      try { Shown(print); }
+      finally { printers.Value = before; }
+
+      // Load goes on past the printers to the task's other settings.
+      Assert.IsTrue(((CheckBox)ProgramJobs.Field(print, "checkBoxSummary")).Checked);
+      print.FindForm().Dispose();
+    }
+
+    [Test]
+    public void Options_CloseDuringAuthenticationTest_WaitsForTheTest()
+    {
+      FormOptions options = new FormOptions();
+      string stateAtClose = null;
+      options.Closed += delegate { stateAtClose = ProgramJobs.Field(options, "State").ToString(); };
+      ProgramJobs.WhenShown(f => f is FormOptions, f =>
+      {
+        foreach (string box in new string[] { "txtUsername", "txtPassword", "txtPasswordConfirm" })
+          ((TextBox)ProgramJobs.Field(f, box)).Text = "automate";
+        ProgramJobs.Invoke(f, "cmdTestAuth_Click", null, EventArgs.Empty);
+        ProgramJobs.PumpUntil(() => IxneLiaApplication.TransWrapper.StateOfRequest == IxneLia.SharedCodeCS.WebService.TransWrapper.RequestState.Active, 5);
+        f.Close();
+      });
+      Timer result = ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
+      options.ShowDialog();
+      System.Threading.Thread worker = (System.Threading.Thread)ProgramJobs.Field(options, "authenticationT");
+      ProgramJobs.PumpUntil(() => !worker.IsAlive, 5);
+      result.Dispose();
+      options.Dispose();
+
+      // The close waits until the test reports back.
+      Assert.AreEqual("Closed", stateAtClose);
+    }
   }
 
   /// <summary>
@@ -266,8 +376,8 @@ namespace Automate.Tests
     }
 
     /// <summary>Runs act on the first open form that matches, once it shows, from inside the
-    /// modal loop of the dialog that the next call opens.</summary>
-    public static void WhenShown(Func<Form, bool> match, Action<Form> act)
+    /// modal loop of the dialog that the next call opens. Disposing the returned timer stops the wait.</summary>
+    public static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
     {
       Timer timer = new Timer();
       timer.Interval = 100;
@@ -284,6 +394,7 @@ namespace Automate.Tests
         }
       };
       timer.Start();
+      return timer;
     }
 
     /// <summary>Makes row the only selected row of the list control's grid.</summary>
