@@ -355,8 +355,8 @@ namespace Automate.UI.Forms
 				IxneLia.SharedCode.Log.logEvent("Begin Index Data...");
 				OnIndexingStarted(EventArgs.Empty);
 	
-				Physician[] physicians = (Physician[] )e.physicians;
-				ReportWorktype[] worktypes = (ReportWorktype[] )e.workstypes;
+				Physician[] physicians = e.physicians;
+				ReportWorktype[] worktypes = e.workstypes;
 				
 				if(physicians == null)
 				{
@@ -366,7 +366,7 @@ namespace Automate.UI.Forms
 				{			
 					for(int i=0; i<physicians.Length; i++)
 					{
-						Physician physician = (Physician )physicians[i];		
+						Physician physician = physicians[i];		
 						
 						AddPhysician(physician, htDictatings);
 					}
@@ -381,7 +381,7 @@ namespace Automate.UI.Forms
 				{				
 					for(int i=0; i<worktypes.Length; i++)
 					{	
-						ReportWorktype worktype = (ReportWorktype )worktypes[i];
+						ReportWorktype worktype = worktypes[i];
 						
 						AddWorktype(worktype);
 					}
