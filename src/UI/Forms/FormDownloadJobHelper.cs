@@ -245,12 +245,12 @@ namespace Automate.UI.Forms
 		public class DownloadCompletedEventArgs
 		{
 			public Physician[]		physicians;
-			public ReportWorktype[] workstypes;
+			public ReportWorktype[] worktypes;
 			
 			public DownloadCompletedEventArgs()
 			{
 				physicians = null;
-				workstypes = null;
+				worktypes = null;
 			}
 		}
 		
@@ -356,7 +356,7 @@ namespace Automate.UI.Forms
 				OnIndexingStarted(EventArgs.Empty);
 	
 				Physician[] physicians = e.physicians;
-				ReportWorktype[] worktypes = e.workstypes;
+				ReportWorktype[] worktypes = e.worktypes;
 				
 				if(physicians == null)
 				{
@@ -640,7 +640,7 @@ namespace Automate.UI.Forms
 				ReportWorktypeSearchCriteria worktypeCr = new ReportWorktypeSearchCriteria();
 				worktypeCr.transAccounts = accountsStrArr;
 				ArrayList worktypeResults = IxneLiaApplication.TransWrapper.SearchReportWorktypes(worktypeCr);			
-				evts.workstypes = (IxneLia.SharedCodeCS.WebService.ReportWorktype[] )worktypeResults.ToArray(typeof(ReportWorktype));
+				evts.worktypes = (IxneLia.SharedCodeCS.WebService.ReportWorktype[] )worktypeResults.ToArray(typeof(ReportWorktype));
 				
 				OnDataDownloadCompleted(evts);
 			}
