@@ -1732,8 +1732,8 @@ namespace Automate.UI
 				{
 					if (dictatingItem.Checked)
 					{
-						FormDownloadJobHelper.SuperPhysician superphysiscian = (FormDownloadJobHelper.SuperPhysician) dictatingItem.Tag;
-						jobToEdit.DictatingFilter.Add(superphysiscian.Physician.id);
+						FormDownloadJobHelper.SuperPhysician superphysician = (FormDownloadJobHelper.SuperPhysician) dictatingItem.Tag;
+						jobToEdit.DictatingFilter.Add(superphysician.Physician.id);
 					}
 				}
 			}
