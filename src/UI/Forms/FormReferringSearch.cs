@@ -91,7 +91,7 @@ namespace Automate.UI.Forms
 		private System.ComponentModel.Container components = null;
 		private string searchLastname = "";
 		private string searchFirstname = "";
-		private string searchMiddleInitial = "";
+		private string searchMiddleName = "";
         private int searchId = 0;
         private Hashtable htReferrings;
         private System.Collections.ArrayList accounts;
@@ -407,7 +407,7 @@ namespace Automate.UI.Forms
 
 			searchFirstname = txtFirstName.Text;
 			searchLastname = txtLastName.Text;
-			searchMiddleInitial = txtMiddleName.Text;
+			searchMiddleName = txtMiddleName.Text;
 
 			// The criteria and results are disabled before the thread starts so the inputs cannot
 			// change while a search is running.
@@ -438,7 +438,7 @@ namespace Automate.UI.Forms
                 PhysicianSearchCriteria searchCriteria = new PhysicianSearchCriteria();
                 searchCriteria.firstName = searchFirstname;
                 searchCriteria.lastName = searchLastname;
-                searchCriteria.middleName = searchMiddleInitial;
+                searchCriteria.middleName = searchMiddleName;
                 // Throws InvalidCastException if accounts holds anything but strings; that is
                 // caught below and reported as a failed search.
                 String[] strAccounts = (String[])accounts.ToArray(typeof(String));
