@@ -245,12 +245,12 @@ namespace Automate.UI.Forms
 		public class DownloadCompletedEventArgs
 		{
 			public Physician[]		physicians;
-			public ReportWorktype[] workstypes;
+			public ReportWorktype[] worktypes;
 			
 			public DownloadCompletedEventArgs()
 			{
 				physicians = null;
-				workstypes = null;
+				worktypes = null;
 			}
 		}
 		
@@ -355,8 +355,8 @@ namespace Automate.UI.Forms
 				IxneLia.SharedCode.Log.logEvent("Begin Index Data...");
 				OnIndexingStarted(EventArgs.Empty);
 	
-				Physician[] physicians = (Physician[] )e.physicians;
-				ReportWorktype[] worktypes = (ReportWorktype[] )e.workstypes;
+				Physician[] physicians = e.physicians;
+				ReportWorktype[] worktypes = e.worktypes;
 				
 				if(physicians == null)
 				{
@@ -366,7 +366,7 @@ namespace Automate.UI.Forms
 				{			
 					for(int i=0; i<physicians.Length; i++)
 					{
-						Physician physician = (Physician )physicians[i];		
+						Physician physician = physicians[i];		
 						
 						AddPhysician(physician, htDictatings);
 					}
@@ -381,7 +381,7 @@ namespace Automate.UI.Forms
 				{				
 					for(int i=0; i<worktypes.Length; i++)
 					{	
-						ReportWorktype worktype = (ReportWorktype )worktypes[i];
+						ReportWorktype worktype = worktypes[i];
 						
 						AddWorktype(worktype);
 					}
@@ -640,7 +640,7 @@ namespace Automate.UI.Forms
 				ReportWorktypeSearchCriteria worktypeCr = new ReportWorktypeSearchCriteria();
 				worktypeCr.transAccounts = accountsStrArr;
 				ArrayList worktypeResults = IxneLiaApplication.TransWrapper.SearchReportWorktypes(worktypeCr);			
-				evts.workstypes = (IxneLia.SharedCodeCS.WebService.ReportWorktype[] )worktypeResults.ToArray(typeof(ReportWorktype));
+				evts.worktypes = (IxneLia.SharedCodeCS.WebService.ReportWorktype[] )worktypeResults.ToArray(typeof(ReportWorktype));
 				
 				OnDataDownloadCompleted(evts);
 			}
