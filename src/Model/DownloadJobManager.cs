@@ -145,11 +145,11 @@ namespace Automate.Model
 			IniFile iniFile = new IniFile(PersistenceFilename);
 			string batchNames = iniFile.getIniParameter("DownloadJobs", "Names", "");
 			StringTokenizer st = new StringTokenizer(batchNames, ",");
-			string x;
-			while((x = st.NextToken())!=null)
+			string downloadJobName;
+			while((downloadJobName = st.NextToken())!=null)
 			{
 				DownloadJob batchJ = new DownloadJob();
-				batchJ.Name = x;
+				batchJ.Name = downloadJobName;
 				// Dates are read with DateTime.Parse in the current culture, so they must have
 				// been written with the same culture's ToString, as saveToPersistence does.
 				batchJ.DateLastStarted = DateTime.Parse(iniFile.getIniParameter("DownloadJob/" + batchJ.Name, "DateLastStarted", DateTime.MinValue.ToString()));
@@ -204,42 +204,41 @@ namespace Automate.Model
 				{
 					throw new Exception("Cannot delete temporary persistence file");
 				}
-				IniFile iniFile2 = new IniFile(persistenceTempIniFile);
-				iniFile2.setIniParameter("DownloadJobs", "Names", getDownloadJobNamesCommaSeperated());
-				foreach (DownloadJob dj2 in DownloadJobs)
+				IniFile iniFile = new IniFile(persistenceTempIniFile);
+				iniFile.setIniParameter("DownloadJobs", "Names", getDownloadJobNamesCommaSeperated());
+				foreach (DownloadJob dj in DownloadJobs)
 				{
 					// An empty name would produce a section named just "DownloadJob/" and an empty
 					// entry in the Names list.
-					if (dj2.Name.Length<1)
+					if (dj.Name.Length<1)
 					{
 						throw new Exception("DownloadJob name must have length of at least 1");
 					}
 					// A job without a task list gets no TaskListName key, and loading then looks
 					// up the empty name.
-					if (dj2.TaskList != null)
+					if (dj.TaskList != null)
 					{
-						iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "TaskListName", dj2.TaskList.Name);
+						iniFile.setIniParameter("DownloadJob/" + dj.Name, "TaskListName", dj.TaskList.Name);
 					}
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "DateLastStarted", dj2.DateLastStarted.ToString());
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "DateLastCompleted", dj2.DateLastCompleted.ToString());
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "DateToBeginDownload", dj2.DateToBeginDownload.ToString());
-					IPersistable schedule = dj2.Schedule;
-					iniFile2.SetINISection("DownloadJob/" + dj2.Name + "/Schedule", schedule.getAttributes());
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "JobStatus", dj2.JobStatus);
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "EmailAddressOnSuccess", dj2.EmailAddressOnSuccess); 
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "EmailAddressOnFailure", dj2.EmailAddressOnFailure); 
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "AccountFilter", CollectionUtil.GetDelimitedString(dj2.AccountFilter, ","));
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "WorktypeFilter", CollectionUtil.GetDelimitedString(dj2.WorktypeFilter, ","));
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "DictatingFilter", CollectionUtil.GetDelimitedString(dj2.DictatingFilter, ","));
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "DateLastStarted", dj.DateLastStarted.ToString());
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "DateLastCompleted", dj.DateLastCompleted.ToString());
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "DateToBeginDownload", dj.DateToBeginDownload.ToString());
+					iniFile.SetINISection("DownloadJob/" + dj.Name + "/Schedule", dj.Schedule.getAttributes());
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "JobStatus", dj.JobStatus);
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "EmailAddressOnSuccess", dj.EmailAddressOnSuccess); 
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "EmailAddressOnFailure", dj.EmailAddressOnFailure); 
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "AccountFilter", CollectionUtil.GetDelimitedString(dj.AccountFilter, ","));
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "WorktypeFilter", CollectionUtil.GetDelimitedString(dj.WorktypeFilter, ","));
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "DictatingFilter", CollectionUtil.GetDelimitedString(dj.DictatingFilter, ","));
 					// there are two lists that correspond id's with names. The ids are
 					// seperated by commas and the names by "|".
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "ReferringFilter", CollectionUtil.GetDelimitedString(dj2.ReferringFilter.Keys, ","));
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "ReferringFilter", CollectionUtil.GetDelimitedString(dj.ReferringFilter.Keys, ","));
 					// Keys and Values of the same Hashtable are listed in matching order, which
 					// keeps ids and names paired. A name that contains "|" would break that
 					// pairing on load.
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "ReferringFilterNames", CollectionUtil.GetDelimitedString(dj2.ReferringFilter.Values, "|"));
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "ReportStatusFilter", CollectionUtil.GetDelimitedString(dj2.ReportStatusFilter, ","));
-					iniFile2.setIniParameter("DownloadJob/" + dj2.Name, "GreatestGReportId", dj2.GreatestGReportId.ToString());
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "ReferringFilterNames", CollectionUtil.GetDelimitedString(dj.ReferringFilter.Values, "|"));
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "ReportStatusFilter", CollectionUtil.GetDelimitedString(dj.ReportStatusFilter, ","));
+					iniFile.setIniParameter("DownloadJob/" + dj.Name, "GreatestGReportId", dj.GreatestGReportId.ToString());
 				}
 				// Checked only after the temporary file is complete, so a locked file leaves the
 				// new settings in the .tmp file until the next save deletes it.

@@ -209,8 +209,7 @@ namespace Automate.Model
                     ini.setIniParameter("TaskList/" + taskList.Name, "EmailAddressOnSuccess", taskList.EmailAddressOnSuccess);
 
                     ini.setIniParameter("TaskList/" + taskList.Name, "TaskCount", taskList.Tasks.Count.ToString());
-                    IPersistable sortCriteria = taskList.SortCriteria;
-                    ini.SetINISection("TaskList/" + taskList.Name + "/SortCriteria", sortCriteria.getAttributes());
+                    ini.SetINISection("TaskList/" + taskList.Name + "/SortCriteria", taskList.SortCriteria.getAttributes());
                     for (int i = 0; i < taskList.Tasks.Count; i++)
                     {
                         IPersistable task = (IPersistable)taskList.Tasks[i];
