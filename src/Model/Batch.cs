@@ -93,8 +93,7 @@ namespace Automate.Model
       }
       // The manifest bytes are decoded as UTF-8, and saveToPersistence writes them back with the
       // same encoding.
-      String manifestString = characterEncoding.GetString(manifestBytes);
-      return manifestString;
+      return characterEncoding.GetString(manifestBytes);
     }
 
     /// <summary>
@@ -222,9 +221,9 @@ namespace Automate.Model
         // BatchEntry
         BatchEntry batchEntry = new BatchEntry(report);
         batchEntry.StatusOfTask = XmlUtil.getXmlElement(reportNode.OuterXml, "StatusOfTask", 0, XmlUtil.GET_AS_TEXT);
-        String taskListSuccessfullS_tr = XmlUtil.getXmlElement(reportNode.OuterXml, "TaskListSuccessful", 0, XmlUtil.GET_AS_TEXT);
+        String taskListSuccessfulText = XmlUtil.getXmlElement(reportNode.OuterXml, "TaskListSuccessful", 0, XmlUtil.GET_AS_TEXT);
         // A missing or unrecognized value falls back to Undetermined instead of failing the open.
-        batchEntry.TaskListSuccessfull = (BatchEntry.TaskListSuccessfullAnswer) getEnumValue(taskListSuccessfullS_tr, typeof(BatchEntry.TaskListSuccessfullAnswer), BatchEntry.TaskListSuccessfullAnswer.Undetermined);
+        batchEntry.TaskListSuccessfull = (BatchEntry.TaskListSuccessfullAnswer) getEnumValue(taskListSuccessfulText, typeof(BatchEntry.TaskListSuccessfullAnswer), BatchEntry.TaskListSuccessfullAnswer.Undetermined);
         batchEntries.Add(batchEntry);
       }
 

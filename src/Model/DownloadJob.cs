@@ -391,9 +391,7 @@ namespace Automate.Model
             for ( int i = 0 ; i < rsh.totalRecords ; i ++ )
                 reports[i] = (Report)((object[])rsh.contents)[i];
 
-            byte[] bytes = IxneLiaApplication.TransWrapper.getReportBatch(reports);
-
-            return bytes;
+            return IxneLiaApplication.TransWrapper.getReportBatch(reports);
         }
 
         /// <summary>

@@ -18,8 +18,7 @@ namespace Automate.Model
 		/// </summary>
 		public DownloadJobHistory(string delimitedData)
 		{
-			StringTokenizer tokenizer = null;
-			tokenizer = new StringTokenizer(delimitedData, ";");
+			StringTokenizer tokenizer = new StringTokenizer(delimitedData, ";");
 			if (tokenizer.HasMoreTokens())_name = Convert.ToString(tokenizer.NextToken());
 			// Convert.ToDateTime uses the current culture, matching DateTime.ToString() on save,
 			// so the file only reads back correctly under the culture that wrote it.

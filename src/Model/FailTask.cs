@@ -32,8 +32,7 @@ namespace Automate.Model
 
 		public override object Clone()
 		{
-			FailTask ft = new FailTask();
-			return ft;
+			return new FailTask();
 		}
 	}
 }
