@@ -109,7 +109,7 @@ namespace Automate.Model
 
         public int printSummarySheet(TaskList taskList)
         {
-            int printedCoverSheets = 0;
+            int printedSummarySheets = 0;
             string tempFolder = FileUtil.GenerateTempDirectory(AppDomain.CurrentDomain.BaseDirectory);
             try
             {
@@ -130,7 +130,7 @@ namespace Automate.Model
                             Hashtable bookmarks = generateBookmarksHash(taskList, PrintTaskHelper.DOCUMENT_TYPE.SUMMARY_SHEET);
                             IxneLiaApplication.WordController.setDocumentBookmarks(newDoc, bookmarks);
                             IxneLiaApplication.WordController.printDocument(newDoc, true, printTask.PrinterName);
-                            printedCoverSheets++;
+                            printedSummarySheets++;
                         }
                     }
                 }
@@ -140,7 +140,7 @@ namespace Automate.Model
             {
                 cleanUp(tempFolder);
             }
-            return printedCoverSheets;
+            return printedSummarySheets;
         }
     }
 }

@@ -17,14 +17,14 @@ namespace Automate.Model
         {
             // These four keys must match the ones read in setAttributes. A new sort field needs
             // adding here, there and in Clone.
-            Hashtable temp = new Hashtable();
+            Hashtable attributes = new Hashtable();
             // Values are stored as enum member names, such as "Date_Of_Service". Renaming a member
             // stops saved settings from restoring, but reordering members does not.
-            temp.Add("SortDirection", SortDirection.ToString());
-            temp.Add("SortField1", SortField1.ToString());
-            temp.Add("SortField2", SortField2.ToString());
-            temp.Add("SortField3", SortField3.ToString());
-            return temp;
+            attributes.Add("SortDirection", SortDirection.ToString());
+            attributes.Add("SortField1", SortField1.ToString());
+            attributes.Add("SortField2", SortField2.ToString());
+            attributes.Add("SortField3", SortField3.ToString());
+            return attributes;
         }
 
 
