@@ -24,7 +24,6 @@ namespace Automate.Model.Tests
 
 		private void Changed(object sender, BatchEntryEventArgs e)
 		{
-			Task task = e.task;
 			receivedChangedEventCount++;
 		}
 

@@ -204,7 +204,7 @@ namespace Automate.Model.Tests
             Assert.IsFalse(Directory.Exists(tempDirectory));
 
             // verify that the temp directory has been assigned to null
-            Assert.IsNull((object)batch.TempDirectory);
+            Assert.IsNull(batch.TempDirectory);
         }
 
         [Test]

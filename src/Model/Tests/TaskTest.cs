@@ -31,7 +31,7 @@ namespace Automate.Model.Tests
 		/// </summary>
 		public  void persistableInterfaceTest(Task task)
 		{	
-			IPersistable p = task as IPersistable;
+			IPersistable p = task;
 			
 			// test enough 
 			Hashtable hash
@@ -77,8 +77,6 @@ namespace Automate.Model.Tests
 		{
 			base.SetUp();
 
-			Report report = new Report();
-			
 			batchEntry 
                 = (BatchEntry) batch.BatchEntries[0];
 
