@@ -26,16 +26,16 @@ namespace Automate.Model.Tests
 		{
 			PrintTaskHelper helper = new PrintTaskHelper();
 
-			TaskList testTask = new TaskList();
-			testTask.Name = "TaskList 1";
+			TaskList testTaskList = new TaskList();
+			testTaskList.Name = "TaskList 1";
 
 			TaskListManager manager = new TaskListManager();
-			manager.addTaskList(testTask);
+			manager.addTaskList(testTaskList);
 			// A null download job must produce an empty DOWNLOAD_JOB bookmark, not a missing key
 			// or null.
-			testTask.runOnSelected(batch, null);
+			testTaskList.runOnSelected(batch, null);
 
-			Hashtable testHash = helper.generateBookmarksHash(testTask
+			Hashtable testHash = helper.generateBookmarksHash(testTaskList
 				, PrintTaskHelper.DOCUMENT_TYPE.SUMMARY_SHEET);
 
 			Assert.AreEqual("",testHash["DOWNLOAD_JOB"]);
@@ -51,20 +51,20 @@ namespace Automate.Model.Tests
 			DownloadJob testJob = new DownloadJob();
 			testJob.Name = "DJ1";
 
-			TaskList testTask = new TaskList();
-			testTask.Name = "TaskList 1";
+			TaskList testTaskList = new TaskList();
+			testTaskList.Name = "TaskList 1";
 			
 			TaskListManager manager = new TaskListManager();
-			manager.addTaskList(testTask);
+			manager.addTaskList(testTaskList);
 
 			// The task list is run first so that start and completion times and the success and
 			// failure counts exist before the bookmarks are built.
-			testTask.runOnSelected(batch, testJob);
+			testTaskList.runOnSelected(batch, testJob);
 
-			Hashtable resultHash = helper.generateBookmarksHash(testTask
+			Hashtable resultHash = helper.generateBookmarksHash(testTaskList
 								  , PrintTaskHelper.DOCUMENT_TYPE.SUMMARY_SHEET);
 
-			Assert.AreEqual(testTask.Name, resultHash["TASK_LIST_NAME"]);
+			Assert.AreEqual(testTaskList.Name, resultHash["TASK_LIST_NAME"]);
 
 			Assert.AreEqual(testJob.Name, resultHash["DOWNLOAD_JOB"]);
 
@@ -77,8 +77,8 @@ namespace Automate.Model.Tests
 				          == DateTime.Parse( (string) resultHash["COMPLETED"]));
 
 			// Counts are compared in string form because the bookmark hash holds text values.
-			Assert.AreEqual(testTask.BatchEntriesFailed.ToString(), resultHash["FAILURES"]);
-			Assert.AreEqual(testTask.BatchEntriesCompleted.ToString(), resultHash["SUCCESSES"]);
+			Assert.AreEqual(testTaskList.BatchEntriesFailed.ToString(), resultHash["FAILURES"]);
+			Assert.AreEqual(testTaskList.BatchEntriesCompleted.ToString(), resultHash["SUCCESSES"]);
 
 
 		}

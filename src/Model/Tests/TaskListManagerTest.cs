@@ -30,7 +30,7 @@ namespace Automate.Model.Tests {
 		/// section name.
 		/// </summary>
 		[Test] [ExpectedException(typeof(Exception))]
-		public void Persistence_MissingDownloadJobName() {
+		public void Persistence_MissingTaskListName() {
 			tlm.PersistenceFilename = Path.Combine(tempRoot, "TaskList/TaskLists-Save.ini");
 		
 			TaskList taskList1 = new TaskList();
@@ -288,9 +288,9 @@ namespace Automate.Model.Tests {
 			taskList1.Name = "Name1";
 
 			Assert.IsTrue(tlm.addTaskList(taskList1));
-			ArrayList enumerator = tlm.TaskLists;
-			TaskList asdf = (TaskList) enumerator[0];
-			Assert.IsNotNull(asdf);
+			ArrayList taskLists = tlm.TaskLists;
+			TaskList firstTaskList = (TaskList) taskLists[0];
+			Assert.IsNotNull(firstTaskList);
 		}
 
 		[Test]
@@ -313,7 +313,7 @@ namespace Automate.Model.Tests {
 		}
 
 		[Test]
-		public void ReplaceTaskList_DoesExist() {
+		public void ReplaceTaskList_DoesntExist() {
 			TaskList taskList1 = new TaskList();
 			TaskList taskList2 = new TaskList();
 			
