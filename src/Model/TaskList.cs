@@ -225,9 +225,7 @@ namespace Automate.Model
 			foreach (BatchEntry be in batch.BatchEntries)
 				if (be.Selected)
 					result++;
-			// The post-increment does not change the returned value, which is the plain count of
-			// selected entries.
-			return result++;
+			return result;
 		}
 
 		public void runOnSelected(Batch batch, DownloadJob downloadJob)
