@@ -333,33 +333,33 @@ namespace Automate.UI
 			// jobName must already be in the index, otherwise selectedRow is null and the next
 			// line throws.
 			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			((Xceed.Grid.CellRow)selectedRow.Row).Cells["Status"].Value = selectedRow.Job.JobStatus;
+			selectedRow.Row.Cells["Status"].Value = selectedRow.Job.JobStatus;
 			// Images 0, 1 and 2 must stay in the order success, failure, unknown. An outcome not
 			// listed here leaves the previous icon in place.
 			switch(selectedRow.Job.Outcome)
 			{
 				case Automate.Model.DownloadJob.DownloadJobOutcome.Success:
-					((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
+					selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
 					break;
 				case Automate.Model.DownloadJob.DownloadJobOutcome.Failure:
-					((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
+					selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
 					break;
 				case Automate.Model.DownloadJob.DownloadJobOutcome.Unknown:
-					((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[2];
+					selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[2];
 					break;
 				case Automate.Model.DownloadJob.DownloadJobOutcome.NotSet:
-					((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = null;
+					selectedRow.Row.Cells["StatusIcon"].Value = null;
 					break;
 			}
 			// DateTime.MinValue means the job has never started, so the cell is left blank rather
 			// than showing that date.
 			if(DateTime.MinValue == selectedRow.Job.DateLastStarted)
 			{
-				((Xceed.Grid.CellRow)selectedRow.Row).Cells["LastRun"].Value = "";
+				selectedRow.Row.Cells["LastRun"].Value = "";
 			}
 			else
 			{
-				((Xceed.Grid.CellRow)selectedRow.Row).Cells["LastRun"].Value = selectedRow.Job.DateLastStarted.ToShortDateString() + " " + selectedRow.Job.DateLastStarted.ToShortTimeString();
+				selectedRow.Row.Cells["LastRun"].Value = selectedRow.Job.DateLastStarted.ToShortDateString() + " " + selectedRow.Job.DateLastStarted.ToShortTimeString();
 			}
 			this.gridDownloadJobs.Refresh();
 		}
@@ -367,19 +367,19 @@ namespace Automate.UI
 		private void SetIconToSuccess(string jobName)
 		{
 			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
+			selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
 		}
 
 		private void SetIconToError(string jobName)
 		{
 			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
+			selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
 		}
 
 		private void SetIconToNothing(string jobName)
 		{
 			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			((Xceed.Grid.CellRow)selectedRow.Row).Cells["StatusIcon"].Value = null;
+			selectedRow.Row.Cells["StatusIcon"].Value = null;
 		}
 
 		#endregion
@@ -401,34 +401,34 @@ namespace Automate.UI
 				switch(job.Outcome)
 				{
 					case Automate.Model.DownloadJob.DownloadJobOutcome.Success:
-						((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
+						downloadJobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
 						break;
 					case Automate.Model.DownloadJob.DownloadJobOutcome.Failure:
-						((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
+						downloadJobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
 						break;
 					case Automate.Model.DownloadJob.DownloadJobOutcome.Unknown:
-						((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[2];
+						downloadJobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[2];
 						break;
 					case Automate.Model.DownloadJob.DownloadJobOutcome.NotSet:
-						((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["StatusIcon"].Value = null;
+						downloadJobRow.Row.Cells["StatusIcon"].Value = null;
 						break;
 				}
-				((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["Name"].Value = job.Name;
+				downloadJobRow.Row.Cells["Name"].Value = job.Name;
 				// With no schedule the Scheduled cell stays empty instead of showing "No".
 				if (job.Schedule != null)
 				{
-					((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["Scheduled"].Value = (job.Schedule.Enabled ? "Yes" : "No");
+					downloadJobRow.Row.Cells["Scheduled"].Value = (job.Schedule.Enabled ? "Yes" : "No");
 				}
 				if(DateTime.MinValue == downloadJobRow.Job.DateLastStarted)
 				{
-					((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["LastRun"].Value = "";
+					downloadJobRow.Row.Cells["LastRun"].Value = "";
 				}
 				else
 				{
-					((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["LastRun"].Value = job.DateLastStarted.ToShortDateString() + " " + job.DateLastStarted.ToShortTimeString();
+					downloadJobRow.Row.Cells["LastRun"].Value = job.DateLastStarted.ToShortDateString() + " " + job.DateLastStarted.ToShortTimeString();
 				}
-				((Xceed.Grid.CellRow)downloadJobRow.Row).Cells["Status"].Value = job.JobStatus;
-				((Xceed.Grid.CellRow)downloadJobRow.Row).EndEdit();
+				downloadJobRow.Row.Cells["Status"].Value = job.JobStatus;
+				downloadJobRow.Row.EndEdit();
 
 				//Add item to the hastable for lookup by name
 				if (!htDownloadJobIndex.Contains(job.Name))
