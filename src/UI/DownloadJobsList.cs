@@ -330,56 +330,56 @@ namespace Automate.UI
 
 		public void RefreshDownloadJob(string jobName)
 		{
-			// jobName must already be in the index, otherwise selectedRow is null and the next
+			// jobName must already be in the index, otherwise jobRow is null and the next
 			// line throws.
-			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			selectedRow.Row.Cells["Status"].Value = selectedRow.Job.JobStatus;
+			DownloadJobRow jobRow = GetDownloadJobRow(jobName);
+			jobRow.Row.Cells["Status"].Value = jobRow.Job.JobStatus;
 			// Images 0, 1 and 2 must stay in the order success, failure, unknown. An outcome not
 			// listed here leaves the previous icon in place.
-			switch(selectedRow.Job.Outcome)
+			switch(jobRow.Job.Outcome)
 			{
 				case Automate.Model.DownloadJob.DownloadJobOutcome.Success:
-					selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
+					jobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
 					break;
 				case Automate.Model.DownloadJob.DownloadJobOutcome.Failure:
-					selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
+					jobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
 					break;
 				case Automate.Model.DownloadJob.DownloadJobOutcome.Unknown:
-					selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[2];
+					jobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[2];
 					break;
 				case Automate.Model.DownloadJob.DownloadJobOutcome.NotSet:
-					selectedRow.Row.Cells["StatusIcon"].Value = null;
+					jobRow.Row.Cells["StatusIcon"].Value = null;
 					break;
 			}
 			// DateTime.MinValue means the job has never started, so the cell is left blank rather
 			// than showing that date.
-			if(DateTime.MinValue == selectedRow.Job.DateLastStarted)
+			if(DateTime.MinValue == jobRow.Job.DateLastStarted)
 			{
-				selectedRow.Row.Cells["LastRun"].Value = "";
+				jobRow.Row.Cells["LastRun"].Value = "";
 			}
 			else
 			{
-				selectedRow.Row.Cells["LastRun"].Value = selectedRow.Job.DateLastStarted.ToShortDateString() + " " + selectedRow.Job.DateLastStarted.ToShortTimeString();
+				jobRow.Row.Cells["LastRun"].Value = jobRow.Job.DateLastStarted.ToShortDateString() + " " + jobRow.Job.DateLastStarted.ToShortTimeString();
 			}
 			this.gridDownloadJobs.Refresh();
 		}
 
 		private void SetIconToSuccess(string jobName)
 		{
-			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
+			DownloadJobRow jobRow = GetDownloadJobRow(jobName);
+			jobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[0];
 		}
 
 		private void SetIconToError(string jobName)
 		{
-			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			selectedRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
+			DownloadJobRow jobRow = GetDownloadJobRow(jobName);
+			jobRow.Row.Cells["StatusIcon"].Value = this.imageListStatusIcons.Images[1];
 		}
 
 		private void SetIconToNothing(string jobName)
 		{
-			DownloadJobRow selectedRow = GetDownloadJobRow(jobName);
-			selectedRow.Row.Cells["StatusIcon"].Value = null;
+			DownloadJobRow jobRow = GetDownloadJobRow(jobName);
+			jobRow.Row.Cells["StatusIcon"].Value = null;
 		}
 
 		#endregion
