@@ -221,10 +221,10 @@ namespace Automate.UI
 
             // Holds an image rather than text; the width of 16 matches the 16x16 images of
             // imageListDownloadHistory.
-            Xceed.Grid.Column batchFilePathColumn = new Xceed.Grid.Column("BatchExists", typeof(System.Drawing.Bitmap));
-            batchFilePathColumn.Title = "";
-            batchFilePathColumn.Width = 16;
-            gridJobHistory.Columns.Add(batchFilePathColumn);
+            Xceed.Grid.Column batchExistsColumn = new Xceed.Grid.Column("BatchExists", typeof(System.Drawing.Bitmap));
+            batchExistsColumn.Title = "";
+            batchExistsColumn.Width = 16;
+            gridJobHistory.Columns.Add(batchExistsColumn);
 
             Xceed.Grid.Column xmlFilePathColumn = new Xceed.Grid.Column("Path");
             xmlFilePathColumn.Title = "Batch Filename";
@@ -261,8 +261,7 @@ namespace Automate.UI
             // Precondition: a row must be selected, or SelectedRows[0] fails. SelectionMode.One
             // allows at most one selected row.
             Xceed.Grid.DataRow dataRow = (Xceed.Grid.DataRow)gridJobHistory.SelectedRows[0];
-            Automate.Model.DownloadJobHistory historyEntry = (Automate.Model.DownloadJobHistory)dataRow.Cells["Object"].Value;
-            return historyEntry;
+            return (Automate.Model.DownloadJobHistory)dataRow.Cells["Object"].Value;
         }
 
         private void AddHistoryEntry(Automate.Model.DownloadJobHistory historyEntry)
