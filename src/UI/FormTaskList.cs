@@ -713,12 +713,12 @@ namespace Automate.UI
                 // Runs after each Add, so a container flagged by AddTaskContainer gets focus as
                 // soon as it is on the panel, and its flag is cleared so later refreshes leave
                 // focus alone.
-                foreach (TaskContainer x in panelTaskList.Controls)
+                foreach (TaskContainer container in panelTaskList.Controls)
                 {
-                    if (x.FocusOnDisplay)
+                    if (container.FocusOnDisplay)
                     {
-                        x.cmbTaskType.Focus();
-                        x.FocusOnDisplay = false;
+                        container.cmbTaskType.Focus();
+                        container.FocusOnDisplay = false;
                     }
                 }
 			}
@@ -792,7 +792,7 @@ namespace Automate.UI
 			//ensure that if there is another task list with the same name, that this is the 
 			//task list that is being edited.  Just load the task list off the disk and see
 			//what that one's UniqueId is
-			bool uniqueName = false;
+			bool duplicateName = false;
 			TaskList tlLoadedFromDisk = AutomateClient.TaskListManager.getTaskList(txtTaskListName.Text);
 			if(tlLoadedFromDisk != null)
 			{
@@ -805,13 +805,13 @@ namespace Automate.UI
 				}
 				else
 				{
-					uniqueName = true;
+					duplicateName = true;
 				}
 			}
 
 			// The flag is true when another task list already has this name under a different
 			// UniqueId; a match on the same UniqueId is the list being edited.
-			if(uniqueName)
+			if(duplicateName)
 			{
 				MessageBox.Show("There exists already a Task List with the name you specified. Each Task List must have a unique name.\n Please enter a new Task List Name.","Task List Name Invalid.",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return;
