@@ -713,8 +713,6 @@ namespace Automate.UI
 
 		private void taskList_TaskListSortCompleted(object sender, Automate.Model.TaskListEventArgs e)
 		{
-			Automate.Model.TaskList taskList = (Automate.Model.TaskList)sender;
-
 			// Re-sorting can change row order, so the grid is rebuilt from the batch on the UI
 			// thread.
 			RefreshRCFList();
