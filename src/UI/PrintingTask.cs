@@ -41,8 +41,7 @@ namespace Automate.UI
 
 			public override string ToString()
 			{
-				string s = "";
-				s = name;
+				string s = name;
 				if(isDefault)
 				{
 					s += " (Default)";
