@@ -234,11 +234,9 @@ namespace Automate.UI
 		private void PrintingTask_Load(object sender, System.EventArgs e)
 		{
 			ArrayList printerList = WindowsUtil.getPrinterNames();
-			string p;
 			Printer printer;
-			foreach(object o in printerList)
+			foreach(string p in printerList)
 			{
-				p = (string) o;
 				printer = new Printer();
 				printer.name = p;
 				// Prefix match against the word controller's active printer string, so an active
