@@ -875,10 +875,8 @@ namespace Automate.UI
 				// Tasks are rebuilt from scratch in stack order, bottom first, which matches the
 				// numbering shown on the panel.
 				tasklistToEdit.clearTasks();
-				foreach(object tcObject in revStack)
+				foreach(TaskContainer tc in revStack)
 				{
-					TaskContainer tc = (TaskContainer)tcObject;
-
 					//add the current task to the tasklist
 					tasklistToEdit.addTask(tc.TheTask);
 				}
