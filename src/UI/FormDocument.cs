@@ -394,7 +394,7 @@ namespace Automate.UI
 		{
 			PopulateReportsMenu();
 			PopulateGrid();
-			PoulateTaskListCombo();
+			PopulateTaskListCombo();
 			// An empty name matches no item, so the first task list, if there is one, gets
 			// selected and clicked.
 			SelectDropDownItem("");
@@ -474,7 +474,7 @@ namespace Automate.UI
 
 		private void comboBoxToolTaskList_OpeningDropDown(object sender, System.EventArgs e)
 		{
-			PoulateTaskListCombo();
+			PopulateTaskListCombo();
 		}
 
 		private void PopulateReportsMenu()
@@ -501,7 +501,7 @@ namespace Automate.UI
 			MenuItem mi = (MenuItem)sender;
 
 			// The menu text is used as the lookup key, so this relies on the table having been
-			// filled by PoulateTaskListCombo with the same names.
+			// filled by PopulateTaskListCombo with the same names.
 			selectedTaskList = (Automate.Model.TaskList)htTaskListIndex[mi.Text];
 			lastTasklistSelected = selectedTaskList.Name;
 			
@@ -523,17 +523,17 @@ namespace Automate.UI
 			}
 		}
 			
-		delegate void PoulateTaskListComboDel();
+		delegate void PopulateTaskListComboDel();
 		
 		/// <summary>
 		/// Thread-aware refill of the combo and the name table. When there are no task lists, the
 		/// toolbar is hidden rather than left showing an empty combo.
 		/// </summary>
-		private void PoulateTaskListCombo()
+		private void PopulateTaskListCombo()
 		{
 			if( this.InvokeRequired )
 			{
-				PoulateTaskListComboDel d = new PoulateTaskListComboDel( PoulateTaskListCombo );
+				PopulateTaskListComboDel d = new PopulateTaskListComboDel( PopulateTaskListCombo );
 				this.Invoke( d );
 			}
 			else
@@ -815,7 +815,7 @@ namespace Automate.UI
 		private void TaskListManager_Changed(object sender, EventArgs e)
 		{
 			PopulateReportsMenu();
-			PoulateTaskListCombo();
+			PopulateTaskListCombo();
 			// Reselect the last chosen task list after the rebuild; if it was removed, the first
 			// item is picked.
 			SelectDropDownItem( lastTasklistSelected );

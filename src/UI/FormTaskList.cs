@@ -544,15 +544,15 @@ namespace Automate.UI
 		/// Selects the first item whose sort field matches and returns true; with no match the
 		/// selection is left as it was and false is returned.
 		/// </summary>
-		private bool SelectSortComboItem(ComboBox comboxBoxControl, SortCriteria.SortFields sortfield)
+		private bool SelectSortComboItem(ComboBox comboBoxControl, SortCriteria.SortFields sortfield)
 		{
 			bool found = false;
 			int count = 0;
-			foreach(SortComboItem item in comboxBoxControl.Items)
+			foreach(SortComboItem item in comboBoxControl.Items)
 			{
 				if(item.sortfield == sortfield)
 				{
-					comboxBoxControl.SelectedIndex = count;
+					comboBoxControl.SelectedIndex = count;
 					found = true;
 					break;
 				}
