@@ -14,7 +14,6 @@ namespace Automate
         /// This tests the ability of the application to move back and forth between states 
         /// in response to the number of DownloadJobs and TaskLists in progress.
         /// </summary>
-#region TaskList Issue (a) Solution
         [Test]
         public void StateMachine_BusyIdle() 
         {
@@ -42,5 +41,4 @@ namespace Automate
             Assert.AreEqual(IxneLiaApplication.ApplicationState.IDLE, IxneLiaApplication.State);
         }
     }
-#endregion
 }
