@@ -709,13 +709,13 @@ public class FormOptions : Form
     {
         // The values are raised to their minimums before saving so that nothing below the allowed
         // range is stored.
-        if ((this.updwnCleanVoices.Value < 5))
+        if (this.updwnCleanVoices.Value < 5)
             this.updwnCleanVoices.Value = 5;
 
-        if ((this.updwnMaxLogSize.Value < 300))
+        if (this.updwnMaxLogSize.Value < 300)
             this.updwnCleanVoices.Value = 300;
 
-        if ((this.updwnWebServTimeout.Value < 1))
+        if (this.updwnWebServTimeout.Value < 1)
             this.updwnWebServTimeout.Value = 1;
 
         // Equals is an ordinal, case-sensitive comparison, matching the case-sensitive passwords.
@@ -849,8 +849,6 @@ public class FormOptions : Form
 
     private void saveCleanUpSettings()
     {
-        System.Exception ex;
-
         Model.Options.AutomaticDeleteArchiveFiles = checkCleanFiles.Checked;
         Model.Options.AutomaticDeleteDays = Convert.ToInt32(updwnCleanVoices.Value);
         // The new age is handed to the cleaner before it is started, so a cleaner started here
@@ -864,9 +862,8 @@ public class FormOptions : Form
             {
                 AutomateClient.batchDirectoryCleaner.start();
             }
-            catch (Exception ex0)
+            catch (Exception ex)
             {
-                ex = ex0;
                 DisplayError.ShowError("Automate", IxneLiaApplication.AppVersion, "Unexpected Error while Starting Directory Cleaner", ex.Message, ex, this);
             }
         }
@@ -876,9 +873,8 @@ public class FormOptions : Form
             {
                 AutomateClient.batchDirectoryCleaner.stop();
             }
-            catch (Exception ex0)
+            catch (Exception ex)
             {
-                ex = ex0;
                 DisplayError.ShowError("Automate", IxneLiaApplication.AppVersion, "Unexpected Error while Stopping Directory Cleaner", ex.Message, ex, this);
             }
         }
@@ -889,9 +885,8 @@ public class FormOptions : Form
         {
             IxneLia.SharedCode.Log.MaxSize = Convert.ToInt32(updwnMaxLogSize.Value);
         }
-        catch (Exception ex0)
+        catch (Exception ex)
         {
-            ex = ex0;
             DisplayError.ShowError("Automate", IxneLiaApplication.AppVersion, "Unexpected Error while Saving Log Settings", ex.Message, ex, this);
         }
 
@@ -928,7 +923,7 @@ public class FormOptions : Form
         if (IxneLiaApplication.TransWrapper.ServerTimeout < System.Convert.ToInt32(updwnWebServTimeout.Minimum) * 1000){
             updwnWebServTimeout.Value = updwnWebServTimeout.Minimum;
         }else {
-            updwnWebServTimeout.Value = System.Convert.ToInt32(IxneLiaApplication.TransWrapper.ServerTimeout) / 1000;
+            updwnWebServTimeout.Value = IxneLiaApplication.TransWrapper.ServerTimeout / 1000;
         }
     }
 
