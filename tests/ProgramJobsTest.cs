@@ -348,7 +348,7 @@ namespace Automate.Tests
       });
       Timer result = ProgramJobs.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
       options.ShowDialog();
-      System.Threading.Thread worker = (System.Threading.Thread)ProgramJobs.Field(options, "authenticationT");
+      System.Threading.Thread worker = (System.Threading.Thread)ProgramJobs.Field(options, "authenticationThread");
       ProgramJobs.PumpUntil(() => !worker.IsAlive, 5);
       result.Dispose();
       options.Dispose();

@@ -78,7 +78,7 @@ public class FormOptions : Form
 	private Label lblStatusText;
 	private Button cmdCancelAuthentication;
     private HelpProvider helpProvider1;
-    private Thread authenticationT;
+    private Thread authenticationThread;
     private string authenticationTestUsername = "";
     private string authenticationTestPassword = "";
     [DebuggerStepThrough()]
@@ -1212,12 +1212,12 @@ public class FormOptions : Form
             // be raised with no listener and the Cancel button would stay disabled.
             SubscribeToAuthenticationEvents();
             State = FormState.Busy;
-            authenticationT = new Thread(RunAuthenticationThread);
-            authenticationT.Name = "AuthenticationTest";
+            authenticationThread = new Thread(RunAuthenticationThread);
+            authenticationThread.Name = "AuthenticationTest";
             // A background thread does not keep the process alive if the application exits while a
             // sign-in is still blocked.
-            authenticationT.IsBackground = true;
-            authenticationT.Start();
+            authenticationThread.IsBackground = true;
+            authenticationThread.Start();
         }
     }
 
