@@ -48,7 +48,7 @@ public class FormOptions : Form
 	internal GroupBox groupFileCleanup;
 	internal CheckBox checkCleanFiles;
 	internal Label Label16;
-	internal NumericUpDown updwnCleanVoices;
+	internal NumericUpDown updwnCleanFiles;
 	internal GroupBox groupLogCleanup;
 	internal Label Label17;
 	internal Label Label15;
@@ -99,7 +99,7 @@ public class FormOptions : Form
         this.groupFileCleanup = new System.Windows.Forms.GroupBox();
         this.checkCleanFiles = new System.Windows.Forms.CheckBox();
         this.Label16 = new System.Windows.Forms.Label();
-        this.updwnCleanVoices = new System.Windows.Forms.NumericUpDown();
+        this.updwnCleanFiles = new System.Windows.Forms.NumericUpDown();
         this.groupLogCleanup = new System.Windows.Forms.GroupBox();
         this.Label17 = new System.Windows.Forms.Label();
         this.cmdClearLog = new System.Windows.Forms.Button();
@@ -133,7 +133,7 @@ public class FormOptions : Form
         this.groupAppearance.SuspendLayout();
         this.tabpgCleanup.SuspendLayout();
         this.groupFileCleanup.SuspendLayout();
-        ((System.ComponentModel.ISupportInitialize)(this.updwnCleanVoices)).BeginInit();
+        ((System.ComponentModel.ISupportInitialize)(this.updwnCleanFiles)).BeginInit();
         this.groupLogCleanup.SuspendLayout();
         ((System.ComponentModel.ISupportInitialize)(this.updwnMaxLogSize)).BeginInit();
         this.tabpgNetwork.SuspendLayout();
@@ -296,7 +296,7 @@ public class FormOptions : Form
             | System.Windows.Forms.AnchorStyles.Right)));
         this.groupFileCleanup.Controls.Add(this.checkCleanFiles);
         this.groupFileCleanup.Controls.Add(this.Label16);
-        this.groupFileCleanup.Controls.Add(this.updwnCleanVoices);
+        this.groupFileCleanup.Controls.Add(this.updwnCleanFiles);
         this.groupFileCleanup.FlatStyle = System.Windows.Forms.FlatStyle.System;
         this.groupFileCleanup.Location = new System.Drawing.Point(6, 9);
         this.groupFileCleanup.Name = "groupFileCleanup";
@@ -323,23 +323,23 @@ public class FormOptions : Form
         this.Label16.Text = "Days";
         this.Label16.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
         // 
-        // updwnCleanVoices
+        // updwnCleanFiles
         // 
-        this.updwnCleanVoices.Location = new System.Drawing.Point(258, 21);
-        this.updwnCleanVoices.Maximum = new decimal(new int[] {
+        this.updwnCleanFiles.Location = new System.Drawing.Point(258, 21);
+        this.updwnCleanFiles.Maximum = new decimal(new int[] {
             60,
             0,
             0,
             0});
-        this.updwnCleanVoices.Minimum = new decimal(new int[] {
+        this.updwnCleanFiles.Minimum = new decimal(new int[] {
             5,
             0,
             0,
             0});
-        this.updwnCleanVoices.Name = "updwnCleanVoices";
-        this.updwnCleanVoices.Size = new System.Drawing.Size(45, 20);
-        this.updwnCleanVoices.TabIndex = 4;
-        this.updwnCleanVoices.Value = new decimal(new int[] {
+        this.updwnCleanFiles.Name = "updwnCleanFiles";
+        this.updwnCleanFiles.Size = new System.Drawing.Size(45, 20);
+        this.updwnCleanFiles.TabIndex = 4;
+        this.updwnCleanFiles.Value = new decimal(new int[] {
             5,
             0,
             0,
@@ -672,7 +672,7 @@ public class FormOptions : Form
         this.groupAppearance.ResumeLayout(false);
         this.tabpgCleanup.ResumeLayout(false);
         this.groupFileCleanup.ResumeLayout(false);
-        ((System.ComponentModel.ISupportInitialize)(this.updwnCleanVoices)).EndInit();
+        ((System.ComponentModel.ISupportInitialize)(this.updwnCleanFiles)).EndInit();
         this.groupLogCleanup.ResumeLayout(false);
         ((System.ComponentModel.ISupportInitialize)(this.updwnMaxLogSize)).EndInit();
         this.tabpgNetwork.ResumeLayout(false);
@@ -709,11 +709,11 @@ public class FormOptions : Form
     {
         // The values are raised to their minimums before saving so that nothing below the allowed
         // range is stored.
-        if (this.updwnCleanVoices.Value < 5)
-            this.updwnCleanVoices.Value = 5;
+        if (this.updwnCleanFiles.Value < 5)
+            this.updwnCleanFiles.Value = 5;
 
         if (this.updwnMaxLogSize.Value < 300)
-            this.updwnCleanVoices.Value = 300;
+            this.updwnCleanFiles.Value = 300;
 
         if (this.updwnWebServTimeout.Value < 1)
             this.updwnWebServTimeout.Value = 1;
@@ -834,7 +834,7 @@ public class FormOptions : Form
         checkCleanFiles.Checked = Model.Options.AutomaticDeleteArchiveFiles;
         // AutomaticDeleteDays must lie within the control's range of 5 to 60 days, or assigning
         // Value throws.
-        updwnCleanVoices.Value = Model.Options.AutomaticDeleteDays;
+        updwnCleanFiles.Value = Model.Options.AutomaticDeleteDays;
         // Assigning a Value below the control's Minimum throws ArgumentOutOfRangeException, so a
         // stored size under 300 KB is shown as 300.
         if (IxneLia.SharedCode.Log.MaxSize < Convert.ToInt32(updwnMaxLogSize.Minimum))
@@ -850,7 +850,7 @@ public class FormOptions : Form
     private void saveCleanUpSettings()
     {
         Model.Options.AutomaticDeleteArchiveFiles = checkCleanFiles.Checked;
-        Model.Options.AutomaticDeleteDays = Convert.ToInt32(updwnCleanVoices.Value);
+        Model.Options.AutomaticDeleteDays = Convert.ToInt32(updwnCleanFiles.Value);
         // The new age is handed to the cleaner before it is started, so a cleaner started here
         // uses the value just saved.
         AutomateClient.batchDirectoryCleaner.MaxAgeDays = Model.Options.AutomaticDeleteDays;
