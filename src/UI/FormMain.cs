@@ -1596,10 +1596,10 @@ namespace Automate.UI
 		/// </summary>
 		private bool OkToExit()
 		{
-			bool yesStopExit = true;
+			bool okToExit = true;
 			if(AutomateClient.TaskListManager.NumberInProgress > 0)
 			{
-				yesStopExit = false;
+				okToExit = false;
 				foreach(TaskList tl in AutomateClient.TaskListManager.TaskLists)
 				{
 					if(tl.State == TaskList.States.Running)
@@ -1614,7 +1614,7 @@ namespace Automate.UI
 			{
 				if(AutomateClient.DownloadJobManager.NumberInProgress > 0)
 				{
-					yesStopExit = false;
+					okToExit = false;
 					foreach(DownloadJob dj in AutomateClient.DownloadJobManager.DownloadJobs)
 					{
 						Log.logEvent("Attempting to stop DownloadJob '" + dj.Name + "' (" + IxneLiaApplication.TransWrapper.StateOfRequest.ToString() + ")...");
@@ -1626,12 +1626,12 @@ namespace Automate.UI
 
 			if(AutomateClient.Scheduler.State == IxneLia.SharedCodeCS.Util.States.Running)
 			{
-				yesStopExit = false;
+				okToExit = false;
 				Log.logEvent("Attempting to Stop the Scheduler (" + AutomateClient.Scheduler.State.ToString() + ").");
 				AutomateClient.Scheduler.Stop(false);
 			}
 
-			return yesStopExit;
+			return okToExit;
 		}
 		#endregion
 
